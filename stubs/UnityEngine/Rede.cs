@@ -1,0 +1,81 @@
+// Stand-in for Unity's UnityWebRequest (UnityEngine.Networking): not Unity; real HTTP through HttpClient.
+// The setting JOGOS_SERVIDOR (e.g. http://127.0.0.1:8765) replaces every request's scheme, host and port,
+// so the requests reach this machine; unset, they go out as written.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
+
+    public class UnityWebRequest
+    {
+        static readonly HttpClient cliente = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        readonly CancellationTokenSource cancelar = new CancellationTokenSource();
+        long recebidos, total = -1;
+        volatile bool terminou;
+
+        public string url { get; private set; }
+        public string error { get; private set; }
+        public bool isNetworkError { get; private set; }
+        public long responseCode { get; private set; }
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public bool isDone => terminou;
+        public float downloadProgress => terminou ? 1 : total > 0 ? (float)recebidos / total : 0;
+
+        public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
+
+        public static string Destino(string url)
+        {
+            string servidor = Environment.GetEnvironmentVariable("JOGOS_SERVIDOR");
+            if (string.IsNullOrEmpty(servidor)) return url;
+            var u = new Uri(url);
+            return servidor.TrimEnd('/') + u.PathAndQuery;
+        }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            var op = new UnityWebRequestAsyncOperation();
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using HttpResponseMessage r = await cliente.GetAsync(Destino(url), HttpCompletionOption.ResponseHeadersRead, cancelar.Token);
+                    responseCode = (long)r.StatusCode;
+                    total = r.Content.Headers.ContentLength ?? -1;
+                    using Stream s = await r.Content.ReadAsStreamAsync(cancelar.Token);
+                    var m = new MemoryStream();
+                    var bloco = new byte[8192];
+                    int n;
+                    while ((n = await s.ReadAsync(bloco, cancelar.Token)) > 0) { m.Write(bloco, 0, n); recebidos += n; }
+                    downloadHandler.data = m.ToArray();
+                }
+                catch (Exception ex) when (!cancelar.IsCancellationRequested)
+                {
+                    error = ex.Message;
+                    isNetworkError = true;
+                }
+                catch (Exception) { }
+                if (!cancelar.IsCancellationRequested) { terminou = true; op.isDone = true; }
+            });
+            return op;
+        }
+
+        public void Abort()
+        {
+            if (terminou) return;
+            cancelar.Cancel();
+            error = "Request aborted";
+            isNetworkError = true;
+            terminou = true;
+        }
+    }
+}
