@@ -20,6 +20,7 @@ namespace Exemplo
             Motor.Cenas[1] = Menu;
             Motor.Cenas[4] = () => SoPainel(4);
             Motor.Cenas[11] = () => SoPainel(11);
+            RegistrarJogos();
         }
 
         // ---------- helpers ----------

@@ -94,9 +94,8 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         CTRLGeral.VIDEOS = new string[nomeVid.Length];
 
         for (int i = 0; i < nomeVid.Length; i++){
-            // This path uses a backslash while DownVideo saves with Path.Combine, so the existence
-            // check and the saved path are built differently.
-            arquivo = CTRLGeral.DIR_VIDEOS +"\\" +nomeVid[i];
+            // Built as DownVideo saves it, so a downloaded video is found on the next visit.
+            arquivo = Path.Combine(CTRLGeral.DIR_VIDEOS, nomeVid[i]);
             if (File.Exists(arquivo)){
                 // NOMES_VIDEOS is appended, not cleared here; ClicouBtMenu clears it before
                 // leaving so a later visit does not count files twice.

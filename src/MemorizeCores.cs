@@ -291,9 +291,23 @@ public class MemorizeCores : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Idle cycle: lights the buttons in play one after another every qt seconds, without their
+    /// sounds, until a round starts.
+    /// </summary>
     IEnumerator giroColorido(float qt)
     {
-        yield return null;
+        int n = 0;
+
+        while (!iniciou)
+        {
+            btCores[n].gameObject.GetComponent<Image>().color = (proxNivel == 2) ? nCor[n] : Color.white;
+            yield return new WaitForSeconds(qt);
+            btCores[n].gameObject.GetComponent<Image>().color = (proxNivel == 2) ? Color.gray : nCor[n];
+
+            n++;
+            n %= maxCor;
+        }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityWebRequest (UnityEngine.Networking): not Unity; real HTTP through HttpClient.
 // The setting JOGOS_SERVIDOR (e.g. http://127.0.0.1:8765) replaces every request's scheme, host and port,
-// so the requests reach this machine; unset, they go out as written.
+// so the requests reach this machine; unset, they go out as written. Frames run faster than the wall clock,
+// so a request that is not done yet is given up to a second of real time each time isDone is read.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -22,13 +23,14 @@ namespace UnityEngine.Networking
         readonly CancellationTokenSource cancelar = new CancellationTokenSource();
         long recebidos, total = -1;
         volatile bool terminou;
+        Task tarefa;
 
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public long responseCode { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-        public bool isDone => terminou;
+        public bool isDone => terminou || (tarefa != null && tarefa.Wait(1000) && terminou);
         public float downloadProgress => terminou ? 1 : total > 0 ? (float)recebidos / total : 0;
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
@@ -44,7 +46,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation();
-            Task.Run(async () =>
+            tarefa = Task.Run(async () =>
             {
                 try
                 {
