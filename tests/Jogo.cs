@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using Exemplo;
 using UnityEngine;
@@ -14,16 +17,30 @@ namespace Testes
     {
         public static StringWriter Saida;
 
+        static List<(FieldInfo campo, object valor)> iniciais;
+
+        /// <summary>Each static field of the scripts back to the value its type initializer gave it.</summary>
+        static void RestaurarEstaticos()
+        {
+            if (iniciais == null)
+            {
+                iniciais = new List<(FieldInfo, object)>();
+                foreach (Type t in typeof(CTRLGeral).Assembly.GetTypes())
+                {
+                    if (t.IsGenericTypeDefinition) continue;
+                    RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly) iniciais.Add((f, f.GetValue(null)));
+                }
+            }
+            foreach (var (f, v) in iniciais)
+                f.SetValue(null, v is Array a ? a.Clone() : v is IList l ? Activator.CreateInstance(v.GetType(), l) : v);
+        }
+
         public static void Novo(int semente = 1)
         {
             Motor.Limpar();
-            foreach (Type t in typeof(CTRLGeral).Assembly.GetTypes())
-            {
-                if (t.IsGenericTypeDefinition) continue;
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                t.TypeInitializer?.Invoke(null, null);
-            }
+            RestaurarEstaticos();
             UnityEngine.Random.InitState(semente);
             Saida = new StringWriter();
             Console.SetOut(Saida);
@@ -38,5 +55,22 @@ namespace Testes
         public static string Tela() => Hospedeiro.Tela();
         public static GameObject Obj(string nome) => Hospedeiro.Achar(nome);
         public static int Cena => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
+    }
+}
+
+namespace Testes
+{
+    using System.Linq;
+    using UnityEngine.UI;
+
+    public static class Ver
+    {
+        public static string Texto(string nome) => Jogo.Obj(nome).GetComponent<Text>().text;
+        public static string Figura(string nome) => Jogo.Obj(nome).GetComponent<Image>().sprite?.name;
+        public static UnityEngine.Vector2 Pos(string nome) => ((UnityEngine.RectTransform)Jogo.Obj(nome).transform).anchoredPosition;
+        /// <summary>The clip that the object's AudioSource plays, or null.</summary>
+        public static string Tocando(string nome) =>
+            Jogo.Obj(nome).GetComponents<UnityEngine.AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).FirstOrDefault();
+        public static int Quantos(string nome) => UnityEngine.Motor.Hierarquia().Count(g => g.name == nome);
     }
 }
