@@ -52,7 +52,7 @@ public static class CTRLGeral
     public static float tpImg = 3f;
 
     // CATA TUDO: points target of each level, one level per entry
-    public static int[] FasesCataTudo = new int[] { 100, 250, 450, 700 };
+    public static int[] FasesCataTudo = new int[] { 300, 600, 900, 1200 };
     public static bool PAUSAR_CATATUDO;
     public static bool REINICIAR_CATATUDO;
 

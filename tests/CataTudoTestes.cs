@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Testes.Jogo;
+using static Testes.Ver;
+
+namespace Testes
+{
+    public class CataTudoTestes
+    {
+        static readonly string[] bolas = { "RS", "VM", "RX", "AZ", "OL", "VD", "AM", "LR", "DM", "RB", "ES", "TP", "LH", "HV", "BB", "CR" };
+
+        /// <summary>The balls on the board by their grid cell.</summary>
+        static Dictionary<(int, int), string> Tabuleiro() => Motor.Hierarquia()
+            .Where(g => bolas.Contains(g.name) && g.GetComponent<BoxCollider2D>() != null)
+            .GroupBy(g => ((int)g.transform.position.x, (int)g.transform.position.y)).ToDictionary(c => c.Key, c => c.First().name);
+
+        static bool TemTrio(Dictionary<(int, int), string> t) => t.Any(c =>
+            bolas.Take(12).Contains(c.Value) &&
+            ((t.GetValueOrDefault((c.Key.Item1 + 1, c.Key.Item2)) == c.Value && t.GetValueOrDefault((c.Key.Item1 + 2, c.Key.Item2)) == c.Value) ||
+             (t.GetValueOrDefault((c.Key.Item1, c.Key.Item2 + 1)) == c.Value && t.GetValueOrDefault((c.Key.Item1, c.Key.Item2 + 2)) == c.Value)));
+
+        /// <summary>A swap of two neighbours (specials left out) that makes a line of three, or that makes none.</summary>
+        static ((int, int) de, (int, int) para) Troca(Dictionary<(int, int), string> t, bool faz)
+        {
+            foreach (var a in t.Keys.OrderBy(k => k.Item2).ThenBy(k => k.Item1))
+                foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
+                {
+                    if (!t.ContainsKey(b) || bolas.Skip(12).Contains(t[a]) || bolas.Skip(12).Contains(t[b]) || t[a] == t[b]) continue;
+                    var n = new Dictionary<(int, int), string>(t) { [a] = t[b], [b] = t[a] };
+                    if (TemTrio(n) == faz) return (a, b);
+                }
+            return ((-1, -1), (-1, -1));
+        }
+
+        static void Entrar(int semente = 1)
+        {
+            Novo(semente);
+            Cmd("clicar btAtividade5", "esperar 5");
+        }
+
+        static void Deslizar((int, int) de, (int, int) para, float espera = 2) =>
+            Cmd($"deslizar {de.Item1} {de.Item2} {para.Item1} {para.Item2}", "esperar " + espera);
+
+        [Fact]
+        public void TrocaQueFazUmaLinhaMarcaPontos()
+        {
+            Entrar();
+            Assert.Equal(36, Tabuleiro().Count);
+            Assert.False(TemTrio(Tabuleiro()));
+            var (de, para) = Troca(Tabuleiro(), true);
+            string[] trocadas = { Tabuleiro()[de], Tabuleiro()[para] };
+            Deslizar(de, para, 0.25f);
+            Assert.Equal(trocadas, new[] { Tabuleiro()[para], Tabuleiro()[de] });
+            Cmd("esperar 0.2");
+            Assert.True(ctrlMenus.PONTOS >= 45);
+            Assert.Equal(0, ctrlMenus.PONTOS % 5);
+            Cmd("esperar 0.1");
+            Assert.Equal(ctrlMenus.PONTOS.ToString(), Texto("TextoInfos"));
+        }
+
+        [Fact]
+        public void TrocaSemLinhaVolta()
+        {
+            Entrar();
+            var antes = Tabuleiro();
+            var (de, para) = Troca(antes, false);
+            Deslizar(de, para);
+            Assert.Equal(antes, Tabuleiro());
+            Assert.Equal(0, ctrlMenus.PONTOS);
+            Assert.Equal(1, Quantos("extra1(Clone)"));
+        }
+
+        [Fact]
+        public void DeslizeLongoTrocaComAVizinha()
+        {
+            Entrar();
+            var antes = Tabuleiro();
+            Deslizar((0, 0), (4, 0), 0.15f);
+            Assert.Equal(antes[(1, 0)], Tabuleiro()[(0, 0)]);
+        }
+
+        /// <summary>A board with the special ball, found by trying seeds.</summary>
+        static (int, int) ComEspecial(string especial)
+        {
+            for (int semente = 1; ; semente++)
+            {
+                Novo(semente);
+                CTRLGeral.FasesCataTudo[0] = 100000;
+                Cmd("clicar btAtividade5", "esperar 5");
+                var t = Tabuleiro();
+                var achou = t.Where(c => c.Value == especial).Select(c => c.Key).ToList();
+                if (achou.Count == 1 && achou[0].Item1 is > 0 and < 5 && achou[0].Item2 is > 1 and < 4) return achou[0];
+            }
+        }
+
+        /// <summary>The cells that each special clears around (x, y).</summary>
+        static (int, int)[] Casas(string especial, int x, int y) => especial switch
+        {
+            "LH" => Enumerable.Range(0, 6).Select(c => (c, y)).ToArray(),
+            "HV" => Enumerable.Range(0, 6).Select(c => (c, y)).Concat(Enumerable.Range(0, 6).Select(l => (x, l))).Distinct().ToArray(),
+            _ => new[] { (x, y - 2), (x, y - 1), (x - 1, y - 1), (x - 1, y), (x - 1, y + 1), (x + 1, y - 1), (x + 1, y), (x + 1, y + 1), (x, y + 1), (x, y + 2), (x, y) },
+        };
+
+        [Theory]
+        [InlineData("LH", 200, 0.3f)]
+        [InlineData("HV", 240, 0.3f)]
+        [InlineData("BB", 180, 0.9f)]
+        public void EspecialTocadoLimpaSuasCasas(string especial, int pontos, float espera)
+        {
+            var (x, y) = ComEspecial(especial);
+            var antes = Motor.Hierarquia().Where(g => bolas.Contains(g.name))
+                .ToDictionary(g => ((int)g.transform.position.x, (int)g.transform.position.y));
+            Cmd($"tocar {x} {y}", "esperar " + espera);
+            Assert.True(ctrlMenus.PONTOS >= pontos);
+            Assert.All(Casas(especial, x, y), c => Assert.True(antes[c] == null));
+            Assert.True(antes[(x == 0 ? 5 : 0, y == 5 ? 0 : 5)] != null);
+        }
+
+        [Fact]
+        public void EspecialDeCorLimpaUmaCorInteira()
+        {
+            var (x, y) = ComEspecial("CR");
+            var antes = Motor.Hierarquia().Where(g => bolas.Contains(g.name)).ToList();
+            Cmd($"tocar {x} {y}", "esperar 0.3");
+            Assert.True(ctrlMenus.PONTOS >= 120);
+            var limpas = antes.Where(g => g == null).ToList();
+            string cor = antes.First(g => g == null && g.name != "CR").name;
+            Assert.All(antes.Where(g => g.name == cor), g => Assert.True(g == null));
+        }
+
+        [Fact]
+        public void AlvoDaFaseMostraFaseOKECresceOTabuleiro()
+        {
+            Entrar();
+            ctrlMenus.PONTOS = CTRLGeral.FasesCataTudo[0];
+            Cmd("esperar 0.1");
+            Assert.NotNull(Obj("FaseOK"));
+            Cmd("esperar 6");
+            Assert.Null(Obj("FaseOK"));
+            Assert.Equal(49, Tabuleiro().Count);
+            Assert.Equal(1, ctrlMenus.FS);
+        }
+
+        [Fact]
+        public void MenuVoltaDoCataTudo()
+        {
+            Entrar();
+            Cmd("clicar btMenu", "esperar 0.5");
+            Assert.Equal(1, Cena);
+        }
+    }
+}
