@@ -51,6 +51,8 @@ namespace Exemplo
                 switch (p[0])
                 {
                     case "clicar":
+                        // The rest of the line is the name, which may hold spaces ("PCS (4)").
+                        p = new[] { p[0], linha.Trim().Substring(p[0].Length).Trim() };
                         if (Alvo(1) is GameObject c) { Motor.Clicar(c); Quadros(1); }
                         break;
                     case "arrastar":

@@ -1,5 +1,7 @@
 // Stand-in for Unity's scene objects (Object, GameObject, Component, Transform, RectTransform, Behaviour,
 // MonoBehaviour, coroutines and Invoke): not Unity, a plain replacement. Motor.cs runs their frames.
+// Positions have no rotation or scale: position = parent's position + localPosition. GetComponentInChildren
+// is a plain walk that also looks below inactive objects.
 using System;
 using System.Collections;
 using System.Collections.Generic;
