@@ -92,13 +92,14 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         }
         // Slots for missing videos stay null, so VIDEOS is only dense when all files are present.
         CTRLGeral.VIDEOS = new string[nomeVid.Length];
+        // Rebuilt on each visit: MENU leaves through retornaMenu, which keeps the list, so a later
+        // visit would otherwise count the files twice.
+        CTRLGeral.NOMES_VIDEOS.Clear();
 
         for (int i = 0; i < nomeVid.Length; i++){
             // Built as DownVideo saves it, so a downloaded video is found on the next visit.
             arquivo = Path.Combine(CTRLGeral.DIR_VIDEOS, nomeVid[i]);
             if (File.Exists(arquivo)){
-                // NOMES_VIDEOS is appended, not cleared here; ClicouBtMenu clears it before
-                // leaving so a later visit does not count files twice.
                 CTRLGeral.NOMES_VIDEOS.Add(nomeVid[i]);
                 CTRLGeral.VIDEOS[i] = arquivo;
                 idVds[i] = true;

@@ -70,6 +70,7 @@ namespace Testes
             Assert.Equal(1, Cena);
             Entrar();
             Assert.Equal("VÍDEOS NO DISPOSITIVO: 2 DE 2", Tela().txtVideosAtual.text);
+            Assert.Equal(2, CTRLGeral.NOMES_VIDEOS.Count);
             Assert.NotNull(Obj("Espera"));
             Cmd("esperar 2");
             Assert.Null(Obj("Espera"));
