@@ -22,7 +22,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool playOnAwake = true;
-        public bool loop;
         float decorrido;
         public bool isPlaying { get; private set; }
 
@@ -42,7 +41,7 @@ namespace UnityEngine
             decorrido += Time.deltaTime;
             if (decorrido < clip.length - 1e-5f) return;
             decorrido = 0;
-            isPlaying = loop;
+            isPlaying = false;
         }
     }
 

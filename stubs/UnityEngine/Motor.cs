@@ -379,18 +379,15 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool desceu, subiu, segurando;
+        static bool desceu, subiu;
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount => 0;
         public static Touch GetTouch(int i) => throw new ArgumentException("Index out of bounds.");
         public static bool GetMouseButtonDown(int botao) => botao == 0 && desceu;
         public static bool GetMouseButtonUp(int botao) => botao == 0 && subiu;
-        public static bool GetMouseButton(int botao) => botao == 0 && segurando;
         internal static void Mouse(Vector3 posicao, bool desce, bool sobe)
         {
             mousePosition = posicao; desceu = desce; subiu = sobe;
-            if (desce) segurando = true;
-            if (sobe) segurando = false;
         }
         internal static void FimDoQuadro() { desceu = subiu = false; }
     }

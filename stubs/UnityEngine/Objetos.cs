@@ -58,7 +58,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         /// <summary>A new root object of the active scene (or a prefab while Motor.criandoPrefab).</summary>
         public GameObject(string nome, params Type[] tipos)
         {

@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public long responseCode { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isDone => terminou || (tarefa != null && tarefa.Wait(1000) && terminou);
         public float downloadProgress => terminou ? 1 : total > 0 ? (float)recebidos / total : 0;
@@ -51,7 +50,6 @@ namespace UnityEngine.Networking
                 try
                 {
                     using HttpResponseMessage r = await cliente.GetAsync(Destino(url), HttpCompletionOption.ResponseHeadersRead, cancelar.Token);
-                    responseCode = (long)r.StatusCode;
                     total = r.Content.Headers.ContentLength ?? -1;
                     using Stream s = await r.Content.ReadAsStreamAsync(cancelar.Token);
                     var m = new MemoryStream();

@@ -135,7 +135,7 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color highlightedColor;
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
