@@ -49,7 +49,7 @@ namespace UnityEngine
     {
         public static Camera main => allCameras.FirstOrDefault(c => c.tag == "MainCamera");
         public static Camera[] allCameras =>
-            Motor.Hierarquia().SelectMany(g => g.GetComponents().OfType<Camera>()).Where(c => c.enabled).ToArray();
+            Motor.Hierarquia().SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
         /// <summary>The screen point is taken as the world x, y.</summary>
         public Ray ScreenPointToRay(Vector3 ponto) => new Ray(new Vector3(ponto.x, ponto.y, -10), new Vector3(0, 0, 1));
     }
@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             BoxCollider2D melhor = null;
             float menor = float.MaxValue;
-            foreach (BoxCollider2D c in Motor.Hierarquia().SelectMany(g => g.GetComponents().OfType<BoxCollider2D>()))
+            foreach (BoxCollider2D c in Motor.Hierarquia().SelectMany(g => g.GetComponents<BoxCollider2D>()))
             {
                 if (!c.enabled) continue;
                 Vector3 p = c.transform.position;

@@ -308,7 +308,7 @@ namespace UnityEngine
         }
 
         static bool Alcancavel(GameObject alvo) =>
-            alvo && alvo.activeInHierarchy && alvo.GetComponents().OfType<UI.Graphic>().All(g => g.raycastTarget || !g.enabled);
+            alvo && alvo.activeInHierarchy && alvo.GetComponents<UI.Graphic>().All(g => g.raycastTarget || !g.enabled);
 
         static PointerEventData Dados(GameObject alvo) => new PointerEventData
         {
@@ -338,11 +338,6 @@ namespace UnityEngine
 
         /// <summary>The mouse for the next frame: where it is, and whether its button goes down or up.</summary>
         public static void Mouse(Vector3 posicao, bool desce, bool sobe) => Input.Mouse(posicao, desce, sobe);
-    }
-
-    internal static class Extensoes
-    {
-        internal static IEnumerable<Component> GetComponents(this GameObject go) => go.componentes.Where(c => !c.destruido);
     }
 
     public static class Time
