@@ -68,7 +68,12 @@ namespace Exemplo
             jogo.txtInfo = new[] { Spr("muitoBem"), Spr("suaVez") };
             jogo.infos = Sprs("mensagem", 10);
             jogo.btAudios = Sons("nota", 8);
-            for (int i = 0; i < 8; i++) jogo.btCores[i] = Img("Cor" + i, tela, "bola", -300 + 200 * (i % 4), 100 - 200 * (i / 4), 210, 210);
+            for (int i = 0; i < 8; i++)
+            {
+                // Blocked until the player's turn: the colours take taps only once the sequence was shown.
+                jogo.btCores[i] = Img("Cor" + i, tela, "bola", -300 + 200 * (i % 4), 100 - 200 * (i / 4), 210, 210);
+                jogo.btCores[i].raycastTarget = false;
+            }
             jogo.btErro = Img("Erro", tela, "erro", 0, -300).gameObject;
         }
 
@@ -78,11 +83,12 @@ namespace Exemplo
             SistemaDeEventos();
             GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
             GameObject pecas = UI("Pecas", tela, 100, 0, 660, 660);
-            Img("Inteira", pecas, null, 0, 0, 660, 660);
+            Txt("Numero", Img("Inteira", pecas, null, 0, 0, 660, 660).gameObject, "");
             for (int a = 1; a < 10; a++)
             {
                 Image p = Img("Peca" + a, pecas, null, -220 + 220 * ((a - 1) % 3), 220 - 220 * ((a - 1) / 3), 220, 220);
                 Img("Recorte", p.gameObject, null, 0, 0, 220, 220);
+                Txt("Numero", p.gameObject, "");
             }
             GameObject fake = UI("NumerosFake", tela, 100, 0, 660, 660);
             Txt("Numero", fake, "");

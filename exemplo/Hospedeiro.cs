@@ -117,9 +117,10 @@ namespace Exemplo
                 }
                 Vector2 p = Ancora(g);
                 s.Append(" pos=").Append(N(p.x)).Append(',').Append(N(p.y));
+                if (g.GetComponent<Slider>() is Slider sl) s.Append(" valor=").Append(N(sl.value));
                 if (g.GetComponent<Button>() is Button b && (!b.enabled || !b.interactable)) s.Append(" desligado");
                 foreach (AudioSource a in g.GetComponents<AudioSource>())
-                    if (a.isPlaying) s.Append(" tocando=").Append(a.clip.name);
+                    if (a.isPlaying) s.Append(" tocando=").Append(a.clip.name).Append(" volume=").Append(N(a.volume));
                 foreach (VideoPlayer vp in g.GetComponents<VideoPlayer>())
                     s.Append(" video=").Append(vp.url).Append(vp.isPlaying ? " tocando" : "");
                 s.Append('\n');

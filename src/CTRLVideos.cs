@@ -92,14 +92,13 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         }
         // Slots for missing videos stay null, so VIDEOS is only dense when all files are present.
         CTRLGeral.VIDEOS = new string[nomeVid.Length];
-        // Rebuilt on each visit: MENU leaves through retornaMenu, which keeps the list, so a later
-        // visit would otherwise count the files twice.
-        CTRLGeral.NOMES_VIDEOS.Clear();
 
         for (int i = 0; i < nomeVid.Length; i++){
             // Built as DownVideo saves it, so a downloaded video is found on the next visit.
             arquivo = Path.Combine(CTRLGeral.DIR_VIDEOS, nomeVid[i]);
             if (File.Exists(arquivo)){
+                // NOMES_VIDEOS is appended, not cleared here; ClicouBtMenu clears it before
+                // leaving so a later visit does not count files twice.
                 CTRLGeral.NOMES_VIDEOS.Add(nomeVid[i]);
                 CTRLGeral.VIDEOS[i] = arquivo;
                 idVds[i] = true;
@@ -172,7 +171,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         CTRLGeral.RETORNAR = false;
         CTRLGeral.TOCANDO = false;
         CTRLGeral.SAIU_VIDEO = true;
-        StartCoroutine(CarregarCena(1));
+        ClicouBtMenu();
     }
 
     void iniciar()
@@ -296,6 +295,8 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         }
 
     // RETORNAR PARA A TELA PRINCIPAL --------------------------------------------
+        // No download may start while the menu loads: the cleared list looks incomplete to Update.
+        CTRLGeral.AUTORIZAR_DOWNS = false;
         CTRLGeral.NOMES_VIDEOS.Clear();
         StartCoroutine(excluirVDPlayer(0.5f));
     }
@@ -356,7 +357,8 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         testar.SendWebRequest();
 
         // After limiteTempo seconds only the message changes; the result below still decides
-        // connectivity. contarTempo is never reset, so the next check gets less time.
+        // connectivity. Each check gets the whole limiteTempo.
+        contarTempo = 0;
         while(!testar.isDone){
             contarTempo += Time.deltaTime;
                 if (contarTempo >= limiteTempo){
@@ -472,8 +474,9 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         T1 %= 2;
         if (T1 == 1){
             videoPlayer.isLooping = false;
-            // The handler is added on every play press, so after several pauses one clip end can
-            // call Verifique more than once.
+            // Taken off before it is added, so after several pauses one clip end calls Verifique
+            // once.
+            videoPlayer.loopPointReached -= Verifique;
             videoPlayer.loopPointReached += Verifique;            
             videoPlayer.Play ();
             audioPlayer.Play();

@@ -118,10 +118,10 @@ public class CtrlVelha : MonoBehaviour
         {
             limiteTempo = Random.Range(0.05f, 0.6f);
             Tempo = 0;
-            // The int bounds are exclusive, so mC is 0 to 7 and pC is 0 to 7; cell 8 never changes
-            // face here.
+            // The int bounds are exclusive, so mC is 0 to 7, leaving out the winner's face US[8],
+            // and pC is any of the nine cells.
             int mC = Random.Range(0, US.Length - 1);
-            int pC = Random.Range(0, 8);
+            int pC = Random.Range(0, 9);
             if ((Marcar[pC] == idUS) && (!Vencedor))
             {
                 PCS[pC].gameObject.GetComponent<Image>().sprite = US[mC];
@@ -340,10 +340,9 @@ public class CtrlVelha : MonoBehaviour
                 id = 0;
                 while (!jogou)
                 {
-                    // Random.Range with int arguments excludes the upper bound, so this draws 0 to
-                    // 7 and cell 8 is never picked here; the loop still ends because with at most
-                    // 6 cells taken some cell from 0 to 7 is always free.
-                    id = Random.Range(0, 8); //joga randomico uma jogada..
+                    // Random.Range with int arguments excludes the upper bound, so this draws any of
+                    // the nine cells until it finds a free one.
+                    id = Random.Range(0, 9); //joga randomico uma jogada..
                     if (Marcar[id] == 0)
                     {
                         Marcar[id] = idIA; /*Marcar a jogada..*/

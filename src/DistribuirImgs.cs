@@ -48,8 +48,8 @@ public class DistribuirImgs : MonoBehaviour
         for (int i = 0; i < qbs.Length; i++)
         {
             qbs[i] = transform.GetChild(0).GetChild(i).GetComponent<Image>();
-            // Every entry receives the same first Text found under this object, so all ten labels
-            // point at one component.
+            // The tiles before this one are already switched off, so the first Text found under this
+            // object is this tile's own label.
             Numeros[i] = transform.GetComponentInChildren<Text>();
             posPC[i] = qbs[i].rectTransform.localPosition;
             qbs[i].gameObject.SetActive(false);
@@ -214,10 +214,13 @@ public class DistribuirImgs : MonoBehaviour
     }
 
     /// <summary>
-    /// Draws 1..9 without repetition, giving indices[1..9] a random permutation. Solvability of the
-    /// resulting layout is not checked.
+    /// Draws 1..9 without repetition, giving indices[1..9] a random permutation. Only half of them can
+    /// be solved: when the parity of the pieces' order differs from the parity of the gap's distance
+    /// from its home slot, two pieces other than the gap swap places.
     /// </summary>
-    void ale() { rPos = new List<int>();for (int a = 1; a < indices.Length; a++) { rPos.Add(a); }for (int a = 1; a < indices.Length; a++) { int num = Random.Range(0, rPos.Count); indices[a] = rPos[num];rPos.RemoveAt(num); } }
+    void ale() { rPos = new List<int>();for (int a = 1; a < indices.Length; a++) { rPos.Add(a); }for (int a = 1; a < indices.Length; a++) { int num = Random.Range(0, rPos.Count); indices[a] = rPos[num];rPos.RemoveAt(num); }
+        int inv = 0, g = indices[indices.Length - 1] - 1; for (int a = 1; a < indices.Length; a++) { for (int b = a + 1; b < indices.Length; b++) { if (indices[a] > indices[b]) { inv++; } } }
+        if (inv % 2 != (2 - g / 3 + 2 - g % 3) % 2) { int t = indices[1]; indices[1] = indices[2]; indices[2] = t; } }
 
     void trocaIMG()
     { for (int a = 0; a < indices.Length; a++) { qbs[a].gameObject.SetActive(false); } qbs[0].gameObject.SetActive(true); qbs[0].sprite = Instantiate(novaImg[qual]); misturado = false; }

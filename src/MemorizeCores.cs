@@ -297,6 +297,8 @@ public class MemorizeCores : MonoBehaviour
     /// </summary>
     IEnumerator giroColorido(float qt)
     {
+        // Waits a frame first: nivelar starts it before it clears iniciou.
+        yield return null;
         int n = 0;
 
         while (!iniciou)

@@ -134,7 +134,7 @@ public class OlhoVivo : MonoBehaviour
             Amostra[i].name = "Amostra_" + i;
         }
 
-        u = 0;
+        u = k = 0;
         // Both orders are reshuffled in place; Embaralhe returns the same array.
         Embaralhe(N1);
         Embaralhe(N2);

@@ -291,6 +291,10 @@ public class PainelLateral : MonoBehaviour {
             Tit_Painel_Audios.text = "MÚSICAS";
             tit_Volume.text = "Músicas";
             tipo = MidiaTipo.MUSICA;
+            // Back from VÍDEOS, which stopped the music: the auto-advance below resumes the track.
+            if(CTRLGeral.SAIU_VIDEO) {
+                MidiaParada = false;
+            }
             // Re-fetches the source added in Start; this is the instance that kept it across
             // scenes.
             ObjSom = gameObject.GetComponent<AudioSource>();

@@ -729,9 +729,9 @@ public class CataTudo : MonoBehaviour
             iniX1 = iniY1 = 0;
             for (int i = 0; i < lins; i++)
             {
-                // Every cell is taken as the start of a run, so a run of 4 is also counted from
-                // its second cell and a cell can go into pts twice; the DestruirItens call for a
-                // cell that is already null gets null, only waits and then refills.
+                // A run that is taken is skipped past, so it goes into pts once; a cell in both a
+                // row and a column run goes in twice, and the DestruirItens call for it that finds
+                // the cell already null gets null, only waits and then refills.
                 for (int a = 0; a < cols - 1; a++)
                 {
                     BaleiroH.Clear();
@@ -762,6 +762,7 @@ public class CataTudo : MonoBehaviour
                                 pts.Add(new pHV(c,iniY1));
                             }
                         }
+                        a = iniX1 + BaleiroH.Count - 1;
                         BaleiroH.Clear();
                     }
                 }
@@ -800,6 +801,7 @@ public class CataTudo : MonoBehaviour
                                 pts.Add(new pHV(iniX2, c));
                             }
                         }
+                        i = iniY2 + BaleiroV.Count - 1;
                         BaleiroV.Clear();
                     }
                 }

@@ -61,8 +61,8 @@ public class ctrlMenus : MonoBehaviour
         if (CONTAGEM)
         {
             // Reaching the target pauses the game so CataTudo clears the board. Only the last
-            // level sets FS to fase.Length, which is out of range for fase, but CONTAGEM stays
-            // false after that.
+            // level sets FS to fase.Length, which is out of range for fase, so Iniciar leaves
+            // CONTAGEM false after that.
             if (PONTOS >= fase[FS])
             {
                 INICIADO=CONTAGEM = false;
@@ -86,7 +86,8 @@ public class ctrlMenus : MonoBehaviour
     }
     void Iniciar()
     {
-        INICIADO = CONTAGEM = true;
+        INICIADO = true;
+        CONTAGEM = FS < fase.Length;
         // On level 0 CataTudo sets INICIOU itself when the first drop ends; on later levels this
         // sets it again after the rebuild.
         if (FS >= 1)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Testes.Jogo;
@@ -58,6 +59,20 @@ namespace Testes
             Assert.Equal(0, ctrlMenus.PONTOS % 5);
             Cmd("esperar 0.1");
             Assert.Equal(ctrlMenus.PONTOS.ToString(), Texto("TextoInfos"));
+        }
+
+        [Fact]
+        public void LinhaDeQuatroContaUmaVez()
+        {
+            Entrar();
+            // Row 0 reads ZZ ZZ YY ZZ with ZZ above the YY: the swap makes one line of four.
+            var tiles = (Tile1[,])typeof(CataTudo).GetField("tiles", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(Obj("CataTudo").GetComponent<CataTudo>());
+            foreach (var (x, y) in new[] { (0, 0), (1, 0), (3, 0), (2, 1) }) tiles[x, y].type = "ZZ";
+            tiles[2, 0].type = "YY";
+            Cmd("deslizar 2 1 2 0");
+            for (int i = 0; i < 60 && ctrlMenus.PONTOS == 0; i++) Exemplo.Hospedeiro.Quadros(1);
+            Assert.Equal(160, ctrlMenus.PONTOS);
         }
 
         [Fact]
@@ -141,6 +156,17 @@ namespace Testes
             Assert.Null(Obj("FaseOK"));
             Assert.Equal(49, Tabuleiro().Count);
             Assert.Equal(1, ctrlMenus.FS);
+        }
+
+        [Fact]
+        public void UltimaFaseTerminaEmVitoriaSemErro()
+        {
+            Entrar();
+            ctrlMenus.PONTOS = CTRLGeral.FasesCataTudo[CTRLGeral.FasesCataTudo.Length - 1];
+            for (int i = 0; i < 80 && Obj("Vitoria") == null; i++) Cmd("esperar 0.5");
+            Assert.NotNull(Obj("Vitoria"));
+            Cmd("esperar 15");
+            Assert.DoesNotContain("Exception", Saida.ToString());
         }
 
         [Fact]

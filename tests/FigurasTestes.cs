@@ -53,13 +53,14 @@ namespace Testes
         [Fact]
         public void MovimentoResolvidoPelosSeusMovimentos()
         {
+            Novo();
+            Entrar(4);
             List<int> passos = null;
-            for (int semente = 1; passos == null || passos.Count == 0; semente++)
+            for (int vez = 0; vez < 12; vez++)
             {
-                Novo(semente);
-                Entrar(4);
                 Cmd("clicar btIniciar", "esperar 0.2");
                 passos = Resolver(Tabuleiro());
+                Assert.NotEmpty(passos);
             }
             Assert.Null(Obj("Inteira"));
             foreach (int peca in passos) Cmd("clicar " + peca, "esperar 0.5");
@@ -91,6 +92,15 @@ namespace Testes
             Cmd("clicar btExtras", "esperar 0.1");
             Assert.NotNull(Obj("Inteira"));
             Assert.Null(Obj("1"));
+        }
+
+        [Fact]
+        public void MovimentoNumerosNasPecas()
+        {
+            Novo();
+            Entrar(4);
+            Cmd("valor Numeros 1", "clicar btIniciar", "esperar 0.1");
+            Assert.All(Enumerable.Range(1, 8), a => Assert.Equal("0" + a, Obj(a.ToString()).GetComponentInChildren<Text>().text));
         }
 
         static GameObject[] Figuras() => Motor.Hierarquia().Where(g => g.name == "imagens").ToArray();

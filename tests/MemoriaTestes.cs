@@ -85,6 +85,31 @@ namespace Testes
         }
 
         [Fact]
+        public void MemorizeCorAntesDoIniciarNaoFazNada()
+        {
+            Novo();
+            Entrar(2);
+            Cmd("clicar btCor0", "esperar 0.5");
+            Assert.Equal("0", Texto("TextoInfos"));
+            Assert.DoesNotContain("Exception", Saida.ToString());
+        }
+
+        [Fact]
+        public void MemorizeGiroVoltaAoTrocarDeNivelNaRodada()
+        {
+            Novo();
+            Entrar(2);
+            Cmd("clicar btIniciar", "esperar 2", "clicar btExtras", "esperar 1");
+            var acesos = new HashSet<int>();
+            for (int i = 0; i < 40; i++)
+            {
+                acesos.UnionWith(Enumerable.Range(0, 8).Where(c => Obj("btCor" + c).GetComponent<Image>().color == Color.white));
+                Exemplo.Hospedeiro.Quadros(1);
+            }
+            Assert.True(acesos.Count >= 2);
+        }
+
+        [Fact]
         public void MemorizeNiveisEGiroEnquantoParado()
         {
             Novo();
@@ -110,6 +135,7 @@ namespace Testes
             Motor.Hierarquia().Where(g => g.name.StartsWith("Amostra_")).Select(g => g.GetComponent<Image>().sprite?.name).Where(n => n != null));
 
         static void Pressionar(string figura) => Cmd("clicar Figura" + figura.Substring("figura".Length));
+        static string Errada() => Enumerable.Range(0, 16).Select(i => "figura" + i).First(f => !Amostras().Contains(f));
 
         [Fact]
         public void OlhoVivoDezAcertosVencem()
@@ -144,10 +170,24 @@ namespace Testes
             Cmd("esperar 0.6");
             Assert.Single(Amostras());
             Cmd("clicar btMostrarOcultarPainel", "esperar 1");
-            string errada = Enumerable.Range(0, 16).Select(i => "figura" + i).First(f => f != certa);
+            string errada = Errada();
             for (int i = 0; i < 3; i++) { Assert.Null(Obj("Derrota")); Pressionar(errada); }
             Assert.NotNull(Obj("Derrota"));
             Assert.Equal("chancePerdida", Figura("Chance2"));
+        }
+
+        [Fact]
+        public void OlhoVivoNovoJogoDevolveAsChances()
+        {
+            Novo();
+            Entrar(8);
+            Cmd("clicar btIniciar", "esperar 1");
+            Pressionar(Errada());
+            Pressionar(Errada());
+            Cmd("clicar btIniciar", "esperar 1");
+            Pressionar(Errada());
+            Assert.Null(Obj("Derrota"));
+            Assert.Equal("chance", Figura("Chance1"));
         }
 
         [Fact]

@@ -194,7 +194,8 @@ namespace Testes
         public void QuebraCabecaMostraOPainelNoSeuLayout()
         {
             Novo();
-            Cmd("clicar btAtividade3", "esperar 1");
+            // MOVIMENTO moves the picture arrows first, so only case 4's own layout brings them back.
+            Cmd("clicar btAtividade4", "esperar 1", "clicar btMenu", "esperar 1", "clicar btAtividade3", "esperar 1");
             Assert.Equal(4, Cena);
             var painel = Obj("PainelLateral").GetComponent<PainelLateral>();
             Assert.Equal(new Vector2(60, -40), ((RectTransform)painel.btIMG_Pr.transform).anchoredPosition);

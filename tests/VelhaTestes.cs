@@ -54,6 +54,13 @@ namespace Testes
         }
 
         [Fact]
+        public void JogadaAleatoriaAlcancaACasa8()
+        {
+            Entrar();
+            Assert.Contains(8, Enumerable.Range(0, 60).Select(_ => JogadaDaIA(1, 0, 0, 0, 0, 0, 0, 0, 0)));
+        }
+
+        [Fact]
         public void EmpateReiniciaOTabuleiro()
         {
             Entrar();

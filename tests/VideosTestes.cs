@@ -78,14 +78,13 @@ namespace Testes
             Assert.EndsWith("video_1.mp4", Player().url);
         }
 
-        [Fact]
-        public void CancelarParaODownloadEOOfereceDeNovo()
+        /// <summary>A server that answers the connection check at once and never sends a video.</summary>
+        static HttpListener SemVideos()
         {
             var ouvinte = new HttpListener();
             int porta = PortaLivre();
             ouvinte.Prefixes.Add($"http://127.0.0.1:{porta}/");
             ouvinte.Start();
-            // Answers the connection check at once and never sends a video.
             _ = Task.Run(async () =>
             {
                 while (ouvinte.IsListening)
@@ -95,11 +94,24 @@ namespace Testes
                 }
             });
             Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", $"http://127.0.0.1:{porta}");
+            return ouvinte;
+        }
+
+        /// <summary>A fresh start that agrees to download, with the first video on its way.</summary>
+        static void Baixando()
+        {
+            Novo();
+            Entrar();
+            Cmd("clicar btIniciar", "clicar btConcordar", "esperar 0.05");
+        }
+
+        [Fact]
+        public void CancelarParaODownloadEOOfereceDeNovo()
+        {
+            var ouvinte = SemVideos();
             try
             {
-                Novo();
-                Entrar();
-                Cmd("clicar btIniciar", "clicar btConcordar", "esperar 0.05");
+                Baixando();
                 Assert.NotNull(Obj("btCancelar"));
                 Cmd("clicar btCancelar", "esperar 0.1");
                 Assert.False(CTRLGeral.BAIXANDO);
@@ -107,6 +119,27 @@ namespace Testes
                 Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
             }
             finally { ouvinte.Stop(); }
+        }
+
+        [Fact]
+        public void MenuDuranteODownloadENovaVisitaBaixaDeNovo()
+        {
+            var ouvinte = SemVideos();
+            try
+            {
+                Baixando();
+                Assert.True(CTRLGeral.BAIXANDO);
+                Cmd("clicar btMenu", "esperar 1");
+                Assert.Equal(1, Cena);
+            }
+            finally { ouvinte.Stop(); }
+            GuardarVideos(Path.Combine(raiz, "servidor"));
+            using var servidor = new ServidorVideos(Path.Combine(raiz, "servidor"), PortaLivre());
+            Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", servidor.Endereco);
+            Entrar();
+            Cmd("clicar btIniciar", "clicar btConcordar", "esperar 0.5");
+            Assert.True(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
+            Assert.True(File.Exists(Path.Combine(Salvos, "video_2.mp4")));
         }
 
         [Fact]
@@ -128,6 +161,54 @@ namespace Testes
             Cmd("clicar btIniciar", "clicar btConcordar", "esperar 0.1");
             Assert.Equal("Verifique sua conexão com a internet e tente novamente.", Texto("InfoConexao"));
             Assert.False(CTRLGeral.CONECTIVIDADE);
+        }
+
+        [Fact]
+        public void ChecagensSemRespostaPedemSempreParaVerificar()
+        {
+            var escuta = new TcpListener(IPAddress.Loopback, 0);
+            escuta.Start();
+            // Takes the connection, never answers, and hangs up after more than a second of real time.
+            new System.Threading.Thread(() =>
+            {
+                try { while (true) { using Socket s = escuta.AcceptSocket(); System.Threading.Thread.Sleep(1300); } }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", "http://127.0.0.1:" + ((IPEndPoint)escuta.LocalEndpoint).Port);
+            try
+            {
+                Novo();
+                Entrar();
+                Tela().limiteTempo = 0.05f;
+                Cmd("clicar btIniciar");
+                for (int i = 0; i < 4; i++)
+                {
+                    Cmd("clicar btConcordar", "esperar 0.1");
+                    Assert.Equal("Verifique sua conexão com a internet e tente novamente.", Texto("InfoConexao"));
+                }
+            }
+            finally { escuta.Stop(); }
+        }
+
+        [Fact]
+        public void PausaETocaEOFimDoClipeSegueComUmTocador()
+        {
+            GuardarVideos(Salvos);
+            Novo();
+            Entrar();
+            Cmd("esperar 2.1", "clicar btTocar", "clicar btTocar", "esperar 12.5");
+            Assert.Single(Obj("Main Camera").GetComponents<VideoPlayer>());
+            Assert.EndsWith("video_2.mp4", Player().url);
+        }
+
+        [Fact]
+        public void SemVideosOMenuVoltaATocarAMusica()
+        {
+            Novo();
+            Entrar();
+            Cmd("clicar btMenu", "esperar 1");
+            Assert.Equal(1, Cena);
+            Assert.Equal("musica1", Tocando("PainelLateral"));
         }
 
         [Fact]

@@ -71,8 +71,7 @@ namespace UnityEngine
             quadro++;
 
             List<Component> lista = todos.ToList();
-            foreach (Component c in lista)
-                if (c is MonoBehaviour m && !m.iniciou && Vivo(m)) { m.iniciou = true; Chamar(m, "Start"); }
+            Partir(lista);
             foreach (Component c in lista)
             {
                 if (!Vivo(c)) continue;
@@ -96,6 +95,13 @@ namespace UnityEngine
             aDestruir.Clear();
             todos.RemoveAll(c => c.destruido);
             Input.FimDoQuadro();
+        }
+
+        /// <summary>Start of each live script in the list that has not had it yet.</summary>
+        static void Partir(List<Component> lista)
+        {
+            foreach (Component c in lista)
+                if (c is MonoBehaviour m && !m.iniciou && Vivo(m)) { m.iniciou = true; Chamar(m, "Start"); }
         }
 
         static bool Vivo(Component c) =>
@@ -275,25 +281,32 @@ namespace UnityEngine
 
         // ---------- the host's pointer ----------
 
-        /// <summary>Pointer down, up and click on the object, each to it or to the nearest parent that handles
-        /// it; that object becomes the selected one. False when nothing can reach the object.</summary>
+        /// <summary>A touch on the object: pointer enter, down, up, click and exit, each to it or to the nearest
+        /// parent that handles it; that object becomes the selected one. Pending Starts run first, as
+        /// before Unity's EventSystem hands out input. False when nothing can reach the object.</summary>
         public static bool Clicar(GameObject alvo)
         {
+            Partir(todos.ToList());
             if (!Alcancavel(alvo)) return false;
             var dados = Dados(alvo);
+            Enviar<IPointerEnterHandler>(alvo, h => h.OnPointerEnter(dados));
             GameObject baixo = Enviar<IPointerDownHandler>(alvo, h => h.OnPointerDown(dados));
             GameObject clique = Manipulador<IPointerClickHandler>(alvo);
             if (EventSystem.current) EventSystem.current.SetSelectedGameObject(baixo ?? clique);
             Enviar<IPointerUpHandler>(alvo, h => h.OnPointerUp(dados));
             Enviar<IPointerClickHandler>(alvo, h => h.OnPointerClick(dados));
+            Enviar<IPointerExitHandler>(alvo, h => h.OnPointerExit(dados));
             return true;
         }
 
-        /// <summary>Drags the object by delta (in anchoredPosition units) in a few steps and drops it.</summary>
+        /// <summary>Drags the object by delta (in anchoredPosition units) in a few steps and drops it, a touch
+        /// from enter to exit, after the pending Starts.</summary>
         public static bool Arrastar(GameObject alvo, Vector2 delta, int passos = 5)
         {
+            Partir(todos.ToList());
             if (!Alcancavel(alvo)) return false;
             var dados = Dados(alvo);
+            Enviar<IPointerEnterHandler>(alvo, h => h.OnPointerEnter(dados));
             Enviar<IPointerDownHandler>(alvo, h => h.OnPointerDown(dados));
             Enviar<IBeginDragHandler>(alvo, h => h.OnBeginDrag(dados));
             for (int i = 0; i < passos; i++)
@@ -304,6 +317,7 @@ namespace UnityEngine
             }
             Enviar<IPointerUpHandler>(alvo, h => h.OnPointerUp(dados));
             Enviar<IEndDragHandler>(alvo, h => h.OnEndDrag(dados));
+            Enviar<IPointerExitHandler>(alvo, h => h.OnPointerExit(dados));
             return true;
         }
 

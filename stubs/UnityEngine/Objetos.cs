@@ -1,7 +1,6 @@
 // Stand-in for Unity's scene objects (Object, GameObject, Component, Transform, RectTransform, Behaviour,
 // MonoBehaviour, coroutines and Invoke): not Unity, a plain replacement. Motor.cs runs their frames.
-// Positions have no rotation or scale: position = parent's position + localPosition. GetComponentInChildren
-// is a plain walk that also looks below inactive objects.
+// Positions have no rotation or scale: position = parent's position + localPosition.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -173,10 +172,18 @@ namespace UnityEngine
             foreach (Transform f in filhos.ToList())
                 foreach (Transform d in f.Descendentes(inativos)) yield return d;
         }
-        /// <summary>A plain walk of this object and all below it, inactive ones included whatever the argument.</summary>
+        /// <summary>This object, then, depth first, the children whose own active flag is on (all of them with
+        /// inativos) and those below them, as Unity's GetComponent(s)InChildren walks.</summary>
+        IEnumerable<Transform> Abaixo(bool inativos)
+        {
+            yield return this;
+            foreach (Transform f in filhos.ToList())
+                if (inativos || f.gameObject.activeSelf)
+                    foreach (Transform d in f.Abaixo(inativos)) yield return d;
+        }
         public new T GetComponentInChildren<T>(bool inativos = false)
         {
-            foreach (Transform t in Descendentes(true))
+            foreach (Transform t in Abaixo(inativos))
             {
                 T c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;
@@ -184,7 +191,7 @@ namespace UnityEngine
             return default;
         }
         public new T[] GetComponentsInChildren<T>(bool inativos = false) =>
-            Descendentes(inativos).SelectMany(t => t.gameObject.componentes.Where(c => !c.destruido).OfType<T>()).ToArray();
+            Abaixo(inativos).SelectMany(t => t.gameObject.componentes.Where(c => !c.destruido).OfType<T>()).ToArray();
         public new T GetComponentInParent<T>()
         {
             for (Transform t = this; t != null; t = t.pai)
