@@ -70,7 +70,7 @@ namespace Testes
                 .GetValue(Obj("CataTudo").GetComponent<CataTudo>());
             foreach (var (x, y) in new[] { (0, 0), (1, 0), (3, 0), (2, 1) }) tiles[x, y].type = "ZZ";
             tiles[2, 0].type = "YY";
-            Cmd("deslizar 2 1 2 0");
+            Deslizar((2, 1), (2, 0), 0);
             for (int i = 0; i < 60 && ctrlMenus.PONTOS == 0; i++) Exemplo.Hospedeiro.Quadros(1);
             Assert.Equal(160, ctrlMenus.PONTOS);
         }

@@ -165,13 +165,8 @@ namespace UnityEngine
         }
 
         /// <summary>This transform and those below it, depth first; inativos false skips inactive objects.</summary>
-        internal IEnumerable<Transform> Descendentes(bool inativos)
-        {
-            if (!inativos && !gameObject.activeInHierarchy) yield break;
-            yield return this;
-            foreach (Transform f in filhos.ToList())
-                foreach (Transform d in f.Descendentes(inativos)) yield return d;
-        }
+        internal IEnumerable<Transform> Descendentes(bool inativos) =>
+            inativos || gameObject.activeInHierarchy ? Abaixo(inativos) : Enumerable.Empty<Transform>();
         /// <summary>This object, then, depth first, the children whose own active flag is on (all of them with
         /// inativos) and those below them, as Unity's GetComponent(s)InChildren walks.</summary>
         IEnumerable<Transform> Abaixo(bool inativos)
