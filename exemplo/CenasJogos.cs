@@ -70,9 +70,7 @@ namespace Exemplo
             jogo.btAudios = Sons("nota", 8);
             for (int i = 0; i < 8; i++)
             {
-                // Blocked until the player's turn: the colours take taps only once the sequence was shown.
                 jogo.btCores[i] = Img("Cor" + i, tela, "bola", -300 + 200 * (i % 4), 100 - 200 * (i / 4), 210, 210);
-                jogo.btCores[i].raycastTarget = false;
             }
             jogo.btErro = Img("Erro", tela, "erro", 0, -300).gameObject;
         }

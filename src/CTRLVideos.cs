@@ -135,7 +135,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         videoPlayer.renderMode = VideoRenderMode.CameraNearPlane;
         videoPlayer.targetCameraAlpha = 1;
         if (CTRLGeral.NOMES_VIDEOS.Count > 0){
-            videoPlayer.url = CTRLGeral.VIDEOS[0];
+            videoPlayer.url = Path.Combine(CTRLGeral.DIR_VIDEOS, CTRLGeral.NOMES_VIDEOS[0]);
         }
 
         // This runs after the loop, so the download button is shown even when every file was
@@ -275,7 +275,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
             // BAIXAR is the hand-off to DownVideo.Update, which clears it and starts the request.
             CTRLGeral.BAIXAR = true;
             // The slot is marked taken up front so the next frame picks another video; cancelling
-            // resets it to false.
+            // or a failed download resets it to false.
             idVds[CTRLGeral.INDICE_VIDEO] = true;
         }
 
@@ -302,7 +302,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     }
 // BOTÕES DE BAIXAR ------------------
 
-    void InterromperDownload(){
+    public void InterromperDownload(){
         // The flag is read by DownVideo.Update, which aborts the running request on its next
         // frame.
         CTRLGeral.INTERROMPER_DOWN = true;
@@ -353,16 +353,17 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
 
     IEnumerator Ping(){    
         // PODE SER QUE ESTA PÁGINA PARE DE FUNCIONAR, SE ISTO OCORRER, SUBSTITUIR POR QUALQUER OUTRA CONFIÁVEL!!
-        UnityWebRequest testar = UnityWebRequest.Get("https://aws.amazon.com/pt/s3/");
+        using UnityWebRequest testar = UnityWebRequest.Get("https://aws.amazon.com/pt/s3/");
         testar.SendWebRequest();
 
-        // After limiteTempo seconds only the message changes; the result below still decides
+        // After limiteTempo seconds the request is aborted, so the result below reports no
         // connectivity. Each check gets the whole limiteTempo.
         contarTempo = 0;
         while(!testar.isDone){
             contarTempo += Time.deltaTime;
                 if (contarTempo >= limiteTempo){
                     infoConectividade.text = "Verifique sua conexão com a internet.";
+                    testar.Abort();
                     break;
                 }
             yield return null;
@@ -414,7 +415,8 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
 
         if (CTRLGeral.VIDEOS != null)
         {
-            Destroy(AD); 
+            // The scene's AudioSource is only stopped: the next player and the volume use it.
+            AD.Stop(); 
             Destroy(VD);  
             yield return new WaitForSeconds(1);  
             VD_Automatico = true;
@@ -437,7 +439,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         videoPlayer = cam.AddComponent<VideoPlayer> ();
         videoPlayer.renderMode = VideoRenderMode.CameraNearPlane;
         videoPlayer.playOnAwake = false;
-        videoPlayer.url = CTRLGeral.VIDEOS[qVd];
+        videoPlayer.url = Path.Combine(CTRLGeral.DIR_VIDEOS, CTRLGeral.NOMES_VIDEOS[qVd]);
         // Starts at frame 1 rather than 0.
         videoPlayer.frame = 1;
         videoPlayer.isLooping = false;
@@ -464,6 +466,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
 
     void ClicouPlayPause()
     {
+        if (videoPlayer == null) return;
         if (videoPlayer.url == ""){
             videoPlayer.url = CTRLGeral.VIDEOS[0];
         }
@@ -495,7 +498,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
 
     void ClicouStop()
     {
-        
+        if (videoPlayer == null) return;
         T1 = 0;
         videoPlayer.Stop();
         audioPlayer.Stop();
@@ -503,6 +506,8 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     }
     void ClicouProx()
     {
+        // While the video changes there is no player, so only the clip end's own call goes on.
+        if (videoPlayer == null && !VD_Automatico) return;
         T1 = 1;
         if (VD_Automatico == true)
         {
@@ -515,8 +520,8 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
                 cam.GetComponentInChildren<VideoPlayer>().Stop();
             }
         }
-        // Wraps around: with 3 local videos, qVd goes 0, 1, 2, 0. It counts over NOMES_VIDEOS
-        // while reading the VIDEOS slot with the same index.
+        // Wraps around: with 3 local videos, qVd goes 0, 1, 2, 0. It counts over NOMES_VIDEOS and
+        // ReiniciarVideo plays the name with the same index, so a missing video is never picked.
         if (qVd < CTRLGeral.NOMES_VIDEOS.Count - 1){
             qVd ++;
         } else{
@@ -526,12 +531,13 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
         videoRodando = true;
         StartCoroutine(novoVDPlayer(videoPlayer));
         // The field is cleared until ReiniciarVideo runs one second later; commands in that gap
-        // find no player.
+        // are ignored.
         videoPlayer = null;
     }
 
     void ClicouPrev()
     {
+        if (videoPlayer == null) return;
         T1 = 1;
 
         if (qVd > 0){
@@ -617,10 +623,11 @@ public class DownVideo : MonoBehaviour
             vidData = downloadData;
         });
 
-        // Bodies of 300 bytes or less are not saved, which skips tiny error responses.
-        if (downOK && vidData.Length > 300)
+        // Bodies of 300 bytes or less are not saved, which skips tiny error responses; a video
+        // that is not saved frees its slot and BAIXANDO, so another download can start.
+        if (!downOK || vidData.Length <= 300 || !salvarVideo(salvarDir, vidData))
         {
-            salvarVideo(salvarDir, vidData);                 
+            transform.gameObject.GetComponentInChildren<CTRLVideos>().InterromperDownload();
         }
     }
 
@@ -641,8 +648,8 @@ public class DownVideo : MonoBehaviour
             yield return null;
         }
 
-        // On a network error the callback is never called, so DownVid saves nothing.
-        if (uwr.isNetworkError){
+        // On a network or HTTP error the callback is never called, so DownVid saves nothing.
+        if (uwr.isNetworkError || uwr.isHttpError){
             CTRLGeral.CONECTIVIDADE = false;
             Debug.Log("Falha: " +uwr.error);
             Porcento.text = "DOWNLOAD INTERROMPIDO.";

@@ -18,11 +18,12 @@ public class Comemorar : MonoBehaviour {
 			if (!ativar) {
 				Vel = Random.Range (5f, 7f);
 				tmpPos = posIni = transform.position;				
+				rotIni = transform.rotation;
 				if (girar) {
 					Vel = Random.Range (2.5f, 3f);
 					tmpRot = rotIni = transform.rotation;
-					tmpRot.z -= (15f + Vel);
-					transform.Rotate (tmpRot.x, tmpRot.y, tmpRot.z);
+					tmpRot.z = -(15f + Vel);
+					transform.Rotate (0, 0, tmpRot.z);
 				}
 				ativar = true;
 				return;
@@ -30,7 +31,7 @@ public class Comemorar : MonoBehaviour {
 			if (ativar==true) {
 				if (girar) {
 					tmpRot.z = Mathf.Sin (Vel * n) * Mathf.Pow(1f,n)  * (amp * 2);
-					transform.Rotate (tmpRot.x, tmpRot.y, tmpRot.z);
+					transform.Rotate (0, 0, tmpRot.z);
 					n += 0.1f;
 				}else {
 					tmpPos.y = Mathf.Sin (Vel * n) * Mathf.Pow(1f,n)  * amp + posIni.y;
@@ -43,6 +44,7 @@ public class Comemorar : MonoBehaviour {
 			transform.rotation = rotIni;
 			ativar = false;
 			girar = false;
+			n = 0.1f;
 		}
 	}
 }

@@ -455,45 +455,38 @@ public class CtrlVelha : MonoBehaviour
             if ((Marcar[0] == q) && (Marcar[1] == q) && (Marcar[2] == q))
             {
                 PCS[0].name = "V"; PCS[1].name = "V"; PCS[2].name = "V";
-                // More than one line can match in the same check, so QuemVenceu can run more than
-                // once and start Reiniciar again.
-                QuemVenceu(q);//q é ganhador..
             }
             if ((Marcar[3] == q) && (Marcar[4] == q) && (Marcar[5] == q))
             {
                 PCS[3].name = "V"; PCS[4].name = "V"; PCS[5].name = "V";
-                QuemVenceu(q);
             }
             if ((Marcar[6] == q) && (Marcar[7] == q) && (Marcar[8] == q))
             {
                 PCS[6].name = "V"; PCS[7].name = "V"; PCS[8].name = "V";
-                QuemVenceu(q);
             }
             if ((Marcar[0] == q) && (Marcar[3] == q) && (Marcar[6] == q))
             {
                 PCS[0].name = "V"; PCS[3].name = "V"; PCS[6].name = "V";
-                QuemVenceu(q);
             }
             if ((Marcar[1] == q) && (Marcar[4] == q) && (Marcar[7] == q))
             {
                 PCS[1].name = "V"; PCS[4].name = "V"; PCS[7].name = "V";
-                QuemVenceu(q);
             }
             if ((Marcar[2] == q) && (Marcar[5] == q) && (Marcar[8] == q))
             {
                 PCS[2].name = "V"; PCS[5].name = "V"; PCS[8].name = "V";
-                QuemVenceu(q);
             }
             if ((Marcar[0] == q) && (Marcar[4] == q) && (Marcar[8] == q))
             {
                 PCS[0].name = "V"; PCS[4].name = "V"; PCS[8].name = "V";
-                QuemVenceu(q);
             }
             if ((Marcar[2] == q) && (Marcar[4] == q) && (Marcar[6] == q))
             {
                 PCS[2].name = "V"; PCS[4].name = "V"; PCS[6].name = "V";
-                QuemVenceu(q);
             }
+            // More than one line can match in the same check: every line is named first, then
+            // QuemVenceu runs once for them all.
+            if (System.Array.Exists(PCS, pc => pc.name == "V")) { QuemVenceu(q); }//q é ganhador..
         }
         // A draw is declared only when all 9 moves have been made without a winner; Vencedor stops
         // a draw from being reported after a winning last move.

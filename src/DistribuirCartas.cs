@@ -158,6 +158,8 @@ public class DistribuirCartas : MonoBehaviour
     private void iniciar()
     {
         CTRLGeral.ATIVIDADE = 0;
+        // A restart drops the last round's timers, so no old one covers or frees the new deal.
+        base.StopAllCoroutines();
         Alerta.GetComponent<Image>().sprite = txtInfo[0];
         Alerta.SetActive(true);
         //informação na tela para informar o inicio da sequencia

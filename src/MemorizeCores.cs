@@ -101,6 +101,8 @@ public class MemorizeCores : MonoBehaviour
             btCores[i].name = "btCor" + i;
             btCores[i].gameObject.AddComponent<bolaClique>();
             btCores[i].gameObject.GetComponent<Image>().color = nCor[i];
+            // No taps before the player's first turn: the sequence is still empty.
+            btCores[i].raycastTarget = false;
             if (i > 3)
             {
                 btCores[i].gameObject.SetActive(false);

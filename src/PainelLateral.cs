@@ -96,7 +96,8 @@ public class PainelLateral : MonoBehaviour {
         Tit_Painel_Audios.text = "MÚSICAS";
 
         // First instance creates the only AudioSource and marks the device as created; any later
-        // copy brought in by reloading a scene destroys itself.
+        // copy brought in by reloading a scene destroys itself and is disabled, so its Update, which
+        // would read its missing AudioSource and take the scene's layout pass, never runs.
         if(!CTRLGeral.DISP_AUDIO_CRIADO) {
             CTRLGeral.PAINEL_ESQ_VISIVEL = true;
             ObjSom = gameObject.AddComponent<AudioSource>();
@@ -109,6 +110,7 @@ public class PainelLateral : MonoBehaviour {
             CTRLGeral.DISP_AUDIO_CRIADO = true;
         } else {
             Destroy(gameObject);
+            enabled = false;
         }
 
         // Last scene in build settings; stored but not read elsewhere in this class.

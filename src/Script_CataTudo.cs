@@ -375,10 +375,9 @@ public class CataTudo : MonoBehaviour
                     if (tile1 != null && tile1.name == nomes[15])
                     {
                         Tile1 tmp = tiles[Random.Range(0, cols), Random.Range(0, lins)];
-                        // Picks a random cell whose colour is not nomes[7], [9] or [10] and clears
-                        // that colour. It assumes every cell is filled, because tmp.tileObj is
-                        // read without a null check.
-                        while (tmp.tileObj.name == nomes[7] || tmp.tileObj.name == nomes[9] || tmp.tileObj.name == nomes[10])
+                        // Picks a random filled cell that holds no special, nomes[12] to [15], and
+                        // clears that colour; cells still empty from a refill are passed over.
+                        while (tmp == null || tmp.tileObj.name == nomes[12] || tmp.tileObj.name == nomes[13] || tmp.tileObj.name == nomes[14] || tmp.tileObj.name == nomes[15])
                             tmp = tiles[Random.Range(0, cols), Random.Range(0, lins)];
                         ptExtra = true;
                         StartCoroutine(DestruirItens(tiles[Coluna,Linha]));
@@ -507,6 +506,8 @@ public class CataTudo : MonoBehaviour
     void ExplodirMina(int C, int R, GameObject obj)
     {
         blsEspeciais[1] = true;
+        // The mine takes no second tap while it waits to explode.
+        obj.GetComponent<BoxCollider2D>().enabled = false;
         GameObject EX = Instantiate(Explodir, tiles[C, R].tileObj.transform.position, Quaternion.identity);
         // Shifted half a unit left, so the effect lines up with the ball it replaces.
         EX.transform.position = new Vector3(EX.transform.position.x-.5f,EX.transform.position.y,EX.transform.position.z);
@@ -751,6 +752,11 @@ public class CataTudo : MonoBehaviour
                                 break;
                             }
                         }
+                        else
+                        {
+                            // An empty cell ends the run.
+                            break;
+                        }
                     }
 
                     if (BaleiroH.Count >= minB)
@@ -789,6 +795,10 @@ public class CataTudo : MonoBehaviour
                             {
                                 break;
                             }
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
 

@@ -7,9 +7,8 @@ public static class transformExt {
     public static IEnumerator Mover(this Transform t, Vector3 atuar, float tempo){ 
         Vector3 alvoFim = t.position;           //store our original transform, for later assignment
         Vector3 difV = atuar - t.position;//difference vector between current and desired position
-        // The distance is cut to a whole number, so the loop travels only the integer part and the
-        // final assignment closes the gap.
-        int difT = (int)difV.magnitude;//ensure we are using an INT for the vector's magnitude, no decimals required here
+        // The whole distance, fraction included, is travelled over tempo.
+        float difT = difV.magnitude;
         difV.Normalize();//normalize the position vectors for proper maths; ensure we are not applying transform magnitude to our movement
         float contarT = 0.0f;//timer variable, set to 0 to start.
         while (contarT < tempo){//run for as long as our timer is smaller than the time we have allotted for this
@@ -26,9 +25,7 @@ public static class transformExt {
     public static IEnumerator MoverLocal(this Transform t, Vector3 atuar, float tempo){ 
         Vector3 alvoFim = t.localPosition;
         Vector3 difV = atuar - t.localPosition;
-        // The same truncation applies here: a distance of 150 moves exactly, while 0.6 moves
-        // nothing until the end.
-        int difT = (int)difV.magnitude;
+        float difT = difV.magnitude;
         difV.Normalize();
         float contarT = 0.0f;
         while (contarT < tempo){
@@ -43,7 +40,6 @@ public static class transformExt {
     
     public static IEnumerator Escalonar(this Transform t, Vector3 atuar, float tempo){ 
         Vector3 difV = atuar - t.localScale;
-        // Unlike the movement helpers, this keeps the fractional magnitude.
         float difT = difV.magnitude;
         difV.Normalize();
         float contarT = 0.0f;

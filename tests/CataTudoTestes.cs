@@ -41,6 +41,9 @@ namespace Testes
             Cmd("clicar btAtividade5", "esperar 5");
         }
 
+        static object Campo(string nome) =>
+            typeof(CataTudo).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Obj("CataTudo").GetComponent<CataTudo>());
+
         static void Deslizar((int, int) de, (int, int) para, float espera = 2) =>
             Cmd($"deslizar {de.Item1} {de.Item2} {para.Item1} {para.Item2}", "esperar " + espera);
 
@@ -66,13 +69,25 @@ namespace Testes
         {
             Entrar();
             // Row 0 reads ZZ ZZ YY ZZ with ZZ above the YY: the swap makes one line of four.
-            var tiles = (Tile1[,])typeof(CataTudo).GetField("tiles", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(Obj("CataTudo").GetComponent<CataTudo>());
+            var tiles = (Tile1[,])Campo("tiles");
             foreach (var (x, y) in new[] { (0, 0), (1, 0), (3, 0), (2, 1) }) tiles[x, y].type = "ZZ";
             tiles[2, 0].type = "YY";
             Deslizar((2, 1), (2, 0), 0);
             for (int i = 0; i < 60 && ctrlMenus.PONTOS == 0; i++) Exemplo.Hospedeiro.Quadros(1);
             Assert.Equal(160, ctrlMenus.PONTOS);
+        }
+
+        [Fact]
+        public void CasaVaziaDaReposicaoInterrompeALinha()
+        {
+            Entrar();
+            // Along row 0 from column 1 and up column 0 from row 1: two equal balls, an empty cell, two more.
+            var tiles = (Tile1[,])Campo("tiles");
+            foreach (int k in new[] { 1, 2, 4, 5 }) { tiles[k, 0].type = "ZZ"; tiles[0, k].type = "YY"; }
+            tiles[3, 0] = tiles[0, 3] = null;
+            typeof(CataTudo).GetField("fazerBusca", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Obj("CataTudo").GetComponent<CataTudo>(), true);
+            Exemplo.Hospedeiro.Quadros(1);
+            Assert.All(new[] { 1, 2, 4, 5 }, k => { Assert.NotNull(tiles[k, 0]); Assert.NotNull(tiles[0, k]); });
         }
 
         [Fact]
@@ -143,6 +158,23 @@ namespace Testes
             var limpas = antes.Where(g => g == null).ToList();
             string cor = antes.First(g => g == null && g.name != "CR").name;
             Assert.All(antes.Where(g => g.name == cor), g => Assert.True(g == null));
+        }
+
+        [Fact]
+        public void EspecialDeCorDuranteAReposicaoLimpaUmaCorQueHa()
+        {
+            var (x, y) = ComEspecial("CR");
+            var tiles = (Tile1[,])Campo("tiles");
+            GameObject vizinha = tiles[x + 1, y].tileObj;
+            Assert.DoesNotContain(vizinha.name, bolas.Skip(12));
+            // A refill under way: every cell but the special and its right neighbour is still empty.
+            for (int c = 0; c < 6; c++)
+                for (int l = 0; l < 6; l++)
+                    if ((c, l) != (x, y) && (c, l) != (x + 1, y)) tiles[c, l] = null;
+            Cmd($"tocar {x} {y}", "esperar 0.3");
+            Assert.DoesNotContain("Exception", Saida.ToString());
+            Assert.True(vizinha == null);
+            Assert.True(ctrlMenus.PONTOS >= 120);
         }
 
         [Fact]

@@ -68,6 +68,7 @@ namespace Testes
                 Assert.Equal(1, Quantos("SomAmbiente"));
                 Assert.Equal("musica1", Tocando("PainelLateral"));
             }
+            Assert.DoesNotContain("Exception", Saida.ToString());
         }
 
         [Fact]

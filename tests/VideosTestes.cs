@@ -78,8 +78,9 @@ namespace Testes
             Assert.EndsWith("video_1.mp4", Player().url);
         }
 
-        /// <summary>A server that answers the connection check at once and never sends a video.</summary>
-        static HttpListener SemVideos()
+        /// <summary>A server that answers the connection check at once and never sends a video: it
+        /// keeps the video links waiting, or answers them with an error page.</summary>
+        static HttpListener SemVideos(bool paginaDeErro = false)
         {
             var ouvinte = new HttpListener();
             int porta = PortaLivre();
@@ -91,6 +92,7 @@ namespace Testes
                 {
                     var c = await ouvinte.GetContextAsync();
                     if (!c.Request.Url.AbsolutePath.Contains("video")) { c.Response.StatusCode = 404; c.Response.Close(); }
+                    else if (paginaDeErro) { c.Response.StatusCode = 500; c.Response.Close(new byte[400], false); }
                 }
             });
             Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", $"http://127.0.0.1:{porta}");
@@ -117,6 +119,20 @@ namespace Testes
                 Assert.False(CTRLGeral.BAIXANDO);
                 Assert.Equal("DOWNLOAD", Iniciar());
                 Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
+            }
+            finally { ouvinte.Stop(); }
+        }
+
+        [Fact]
+        public void PaginaDeErroNaoESalvaEOutroDownloadPodeComecar()
+        {
+            var ouvinte = SemVideos(paginaDeErro: true);
+            try
+            {
+                Baixando();
+                Cmd("esperar 0.5");
+                Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
+                Assert.False(CTRLGeral.BAIXANDO);
             }
             finally { ouvinte.Stop(); }
         }
@@ -179,12 +195,14 @@ namespace Testes
             {
                 Novo();
                 Entrar();
-                Tela().limiteTempo = 0.05f;
+                // Past in the first frame: each check is given up while its request still waits.
+                Tela().limiteTempo = 0.01f;
                 Cmd("clicar btIniciar");
                 for (int i = 0; i < 4; i++)
                 {
                     Cmd("clicar btConcordar", "esperar 0.1");
                     Assert.Equal("Verifique sua conexão com a internet e tente novamente.", Texto("InfoConexao"));
+                    Assert.False(CTRLGeral.CONECTIVIDADE);
                 }
             }
             finally { escuta.Stop(); }
@@ -199,6 +217,34 @@ namespace Testes
             Cmd("esperar 2.1", "clicar btTocar", "clicar btTocar", "esperar 12.5");
             Assert.Single(Obj("Main Camera").GetComponents<VideoPlayer>());
             Assert.EndsWith("video_2.mp4", Player().url);
+            Assert.NotNull(Obj("TelaCTRLS").GetComponent<UnityEngine.AudioSource>());
+        }
+
+        [Fact]
+        public void SoOSegundoVideoNoDispositivoEOQueToca()
+        {
+            Directory.CreateDirectory(Salvos);
+            File.WriteAllBytes(Path.Combine(Salvos, "video_2.mp4"), new byte[500]);
+            Novo();
+            Entrar();
+            Cmd("esperar 2.1");
+            Assert.EndsWith("video_2.mp4", Player().url);
+            Cmd("clicar btProxima", "esperar 1.2");
+            Assert.EndsWith("video_2.mp4", Player().url);
+            Assert.True(Player().isPlaying);
+        }
+
+        [Fact]
+        public void ComandosDuranteATrocaDeVideoSaoIgnorados()
+        {
+            GuardarVideos(Salvos);
+            Novo();
+            Entrar();
+            Cmd("esperar 2.1", "clicar btProxima", "clicar btProxima", "clicar btTocar", "clicar btAnterior", "esperar 1.2");
+            Assert.DoesNotContain("Exception", Saida.ToString());
+            Assert.Single(Obj("Main Camera").GetComponents<VideoPlayer>());
+            Assert.EndsWith("video_2.mp4", Player().url);
+            Assert.True(Player().isPlaying);
         }
 
         [Fact]

@@ -105,7 +105,7 @@ namespace UnityEngine
         }
 
         static bool Vivo(Component c) =>
-            !c.destruido && !aDestruir.Contains(c.gameObject) && !aDestruir.Contains(c) && c.gameObject.activeInHierarchy &&
+            !c.destruido && c.gameObject.activeInHierarchy &&
             (!(c is Behaviour b) || b.enabled);
 
         internal static MethodInfo Metodo(Type tipo, string nome)

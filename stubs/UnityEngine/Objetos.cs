@@ -255,6 +255,10 @@ namespace UnityEngine
         {
             foreach (Rotina r in Motor.rotinas) if (r.dono == this && r.raiz == e) r.fim = true;
         }
+        public void StopAllCoroutines()
+        {
+            foreach (Rotina r in Motor.rotinas) if (r.dono == this) r.fim = true;
+        }
         public void Invoke(string metodo, float tempo) => Motor.invocacoes.Add((this, metodo, Motor.tempo + tempo));
         public static void print(object mensagem) => Debug.Log(mensagem);
     }

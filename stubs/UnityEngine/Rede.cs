@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityWebRequest (UnityEngine.Networking): not Unity; real HTTP through HttpClient.
 // The setting JOGOS_SERVIDOR (e.g. http://127.0.0.1:8765) replaces every request's scheme, host and port,
 // so the requests reach this machine; unset, they go out as written. Frames run faster than the wall clock,
-// so a request that is not done yet is given up to a second of real time each time isDone is read.
+// so a request that is not done yet is given up to a second of real time each time isDone is read; as in
+// Unity, it is never done in the frame that sent it.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -17,19 +18,21 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient cliente = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly CancellationTokenSource cancelar = new CancellationTokenSource();
         long recebidos, total = -1;
+        int quadroEnvio;
         volatile bool terminou;
         Task tarefa;
 
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-        public bool isDone => terminou || (tarefa != null && tarefa.Wait(1000) && terminou);
+        public bool isDone => Motor.quadro > quadroEnvio && (terminou || (tarefa != null && tarefa.Wait(1000) && terminou));
         public float downloadProgress => terminou ? 1 : total > 0 ? (float)recebidos / total : 0;
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
@@ -45,12 +48,15 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation();
+            quadroEnvio = Motor.quadro;
             tarefa = Task.Run(async () =>
             {
                 try
                 {
                     using HttpResponseMessage r = await cliente.GetAsync(Destino(url), HttpCompletionOption.ResponseHeadersRead, cancelar.Token);
                     total = r.Content.Headers.ContentLength ?? -1;
+                    isHttpError = (int)r.StatusCode >= 400;
+                    if (isHttpError) error = "HTTP/1.1 " + (int)r.StatusCode + " " + r.ReasonPhrase;
                     using Stream s = await r.Content.ReadAsStreamAsync(cancelar.Token);
                     var m = new MemoryStream();
                     var bloco = new byte[8192];
@@ -77,5 +83,8 @@ namespace UnityEngine.Networking
             isNetworkError = true;
             terminou = true;
         }
+
+        /// <summary>Ends a request that is still running; nothing else is held.</summary>
+        public void Dispose() => Abort();
     }
 }
