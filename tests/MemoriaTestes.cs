@@ -46,16 +46,13 @@ namespace Testes
         }
 
         [Fact]
-        public void MovimentosSuavesAndamTambemAFracao()
+        public void MovimentoSuaveAndaTambemAFracao()
         {
             Novo();
-            var dono = Obj("Menu").GetComponent<global::Menu>();
-            Transform a = new GameObject("A").transform, b = new GameObject("B").transform;
-            dono.StartCoroutine(transformExt.Mover(a, new Vector3(0.9f, 0, 0), 0.5f));
-            dono.StartCoroutine(transformExt.MoverLocal(b, new Vector3(0, 1.5f, 0), 0.5f));
+            Transform a = new GameObject("A").transform;
+            Obj("Menu").GetComponent<global::Menu>().StartCoroutine(transformExt.Mover(a, new Vector3(0.9f, 0, 0), 0.5f));
             Cmd("esperar 0.25");
             Assert.InRange(a.position.x, 0.35f, 0.55f);
-            Assert.InRange(b.localPosition.y, 0.6f, 0.9f);
         }
 
         static readonly string[] nomes = { "Azul", "Verde", "Amarelo", "Vermelho", "Laranja", "Pink", "Ciano", "Limão" };

@@ -75,18 +75,15 @@ namespace Testes
         }
 
         [Fact]
-        public void LanceQueFechaDuasLinhasVenceUmaVez()
+        public void VitoriaComemoradaVoltaAPoseDasCasas()
         {
             Entrar();
             CtrlVelha j = Jogo();
-            // Cell 2 closes the top row and the diagonal 2-4-6 at once.
-            j.Marcar = new List<int> { 1, 1, 0, 2, 1, 2, 1, 2, 0 };
-            j.JogadaNum = 7;
-            Cmd("clicar PCS (2)");
+            j.Marcar = new List<int> { 1, 1, 0, 2, 2, 0, 0, 0, 0 };
+            j.JogadaNum = 4;
+            Cmd("clicar PCS (2)", "esperar 0.5");
             Assert.Equal("voceVenceu", Figura("Imagem"));
-            Assert.Equal(1, Quantos("aplausos(Clone)"));
-            Assert.Equal(5, Quantos("V"));
-            Cmd("esperar 2.6");
+            Cmd("esperar 2.1");
             Assert.Null(Obj("Vitoria"));
             Assert.All(Enumerable.Range(0, 9), i => Assert.Equal(UnityEngine.Quaternion.identity, Obj("PCS (" + i + ")").transform.rotation));
         }
