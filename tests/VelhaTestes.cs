@@ -60,14 +60,20 @@ namespace Testes
             Assert.Contains(8, Enumerable.Range(0, 60).Select(_ => JogadaDaIA(1, 0, 0, 0, 0, 0, 0, 0, 0)));
         }
 
+        /// <summary>The user's click on casa, on a board already marked as given.</summary>
+        static void Lance(int casa, params int[] marcar)
+        {
+            CtrlVelha j = Jogo();
+            j.Marcar = new List<int>(marcar);
+            j.JogadaNum = marcar.Count(m => m != 0);
+            Cmd("clicar PCS (" + casa + ")");
+        }
+
         [Fact]
         public void EmpateReiniciaOTabuleiro()
         {
             Entrar();
-            CtrlVelha j = Jogo();
-            j.Marcar = new List<int> { 1, 2, 1, 1, 2, 2, 2, 1, 0 };
-            j.JogadaNum = 8;
-            Cmd("clicar PCS (8)");
+            Lance(8, 1, 2, 1, 1, 2, 2, 2, 1, 0);
             Assert.Equal("empate", Figura("Imagem"));
             Cmd("esperar 2.6");
             Assert.Null(Obj("Vitoria"));
@@ -78,10 +84,8 @@ namespace Testes
         public void VitoriaComemoradaVoltaAPoseDasCasas()
         {
             Entrar();
-            CtrlVelha j = Jogo();
-            j.Marcar = new List<int> { 1, 1, 0, 2, 2, 0, 0, 0, 0 };
-            j.JogadaNum = 4;
-            Cmd("clicar PCS (2)", "esperar 0.5");
+            Lance(2, 1, 1, 0, 2, 2, 0, 0, 0, 0);
+            Cmd("esperar 0.5");
             Assert.Equal("voceVenceu", Figura("Imagem"));
             Cmd("esperar 2.1");
             Assert.Null(Obj("Vitoria"));
