@@ -19,6 +19,11 @@ public class Queda : MonoBehaviour {
 		yIni = GetComponent<RectTransform> ().anchoredPosition.y;
 	}
 	void Update () {
+		// A new round makes the piece draggable again and puts it back on its cell while this
+		// component waits for its destroy: it falls no more.
+		if (GetComponent<Arrastar> ().enabled) {
+			return;
+		}
 		vel += gravidade * Time.deltaTime;
 		RectTransform r = GetComponent<RectTransform> ();
 		r.anchoredPosition = new Vector2 (r.anchoredPosition.x, r.anchoredPosition.y - vel * Time.deltaTime);

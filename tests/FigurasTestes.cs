@@ -126,6 +126,10 @@ namespace Testes
             Cmd("clicar btIniciar", "esperar 1");
             Assert.Equal(10, Figuras().Length);
             Assert.All(Figuras(), f => Assert.StartsWith("figura", f.GetComponent<Image>().sprite.name));
+            // Every piece back on its own cell of the board's five columns by four rows.
+            var casas = from x in new[] { -400f, -200f, 0f, 200f, 400f } from y in new[] { 300f, 100f, -100f, -300f } select (x, y);
+            Assert.True(casas.ToHashSet().SetEquals(Obj("Painel").transform.Cast<Transform>()
+                .Select(q => ((RectTransform)q).anchoredPosition).Select(p => (p.x, p.y))));
         }
 
         [Fact]
