@@ -7,11 +7,11 @@ using UnityEngine.UI;
 /// One board cell: the ball's scene object plus its colour name, which is the name from nomes and
 /// is what matches compare.
 /// </summary>
-public class Tile1
+public class Tile
 {
     public GameObject tileObj;
     public string type;
-    public Tile1(GameObject obj, string t)
+    public Tile(GameObject obj, string t)
     {
         tileObj = obj;
         type = t;
@@ -57,11 +57,11 @@ public class CataTudo : MonoBehaviour
     public GameObject[] AudiosTrip = new GameObject[7];
     public GameObject[] AudiosExtras = new GameObject[3];
 
-    Tile1[,] tiles = new Tile1[cols, lins];
+    Tile[,] tiles = new Tile[cols, lins];
     float aguarde = .2f;
     bool voltou = true, fazerBusca = true;
-    public List<Tile1> BaleiroH = new List<Tile1>();
-    public List<Tile1> BaleiroV = new List<Tile1>();
+    public List<Tile> BaleiroH = new List<Tile>();
+    public List<Tile> BaleiroV = new List<Tile>();
     int minB = 3;
     List<pHV> pts = new List<pHV>();
     /// <summary>
@@ -125,7 +125,7 @@ public class CataTudo : MonoBehaviour
         objCam.transform.position = posCamFinal;
         fundo.transform.position = posFundoFinal;
     }
-    Tile1 geraNovo(int a,int b)
+    Tile geraNovo(int a,int b)
     {
         Destroy(tiles[a, b].tileObj);
         // Colour count grows with the level: level 0 gives 4 colours, level 4 and above gives 8,
@@ -136,7 +136,7 @@ public class CataTudo : MonoBehaviour
         objTemp.name = nomes[t];
         objTemp.gameObject.GetComponent<Renderer>().sortingOrder = 0;
         objTemp.SetActive(false);
-        tiles[a, b] = new Tile1(objTemp, objTemp.name);
+        tiles[a, b] = new Tile(objTemp, objTemp.name);
         return tiles[a, b];
     }
     void Randomizar()
@@ -184,7 +184,7 @@ public class CataTudo : MonoBehaviour
                 GameObject objTemp = Instantiate(tile[t], posResult, tile[t].transform.rotation);
                 objTemp.name = nomes[t];
                 objTemp.SetActive(false);
-                tiles[l, c] = new Tile1(objTemp, objTemp.name);
+                tiles[l, c] = new Tile(objTemp, objTemp.name);
                 // On a repeat of the left or lower neighbour's colour, l-- makes the loop redraw
                 // this cell, so the starting board has no pair, and therefore no line of three,
                 // along a row or a column. A redraw can also turn up a special, spending its flag.
@@ -216,7 +216,7 @@ public class CataTudo : MonoBehaviour
     }
     void Iniciar()
     {
-        Tile1 objTempX;
+        Tile objTempX;
         for (int c = 0; c < lins; c++)
         {
             for (int l = 0; l < cols; l++)
@@ -227,7 +227,7 @@ public class CataTudo : MonoBehaviour
                 objTempX.tileObj.SetActive(true);
             }
         }
-        Tile1 objTemp = tiles[0, 0];
+        Tile objTemp = tiles[0, 0];
         StartCoroutine(meuLapso(.8f, objTemp, 0, 0));
     }
     /// <summary>
@@ -235,7 +235,7 @@ public class CataTudo : MonoBehaviour
     /// only after the last row does it set LIBERAR_BT and INICIOU, so input and match checking wait
     /// for the whole board to land.
     /// </summary>
-    IEnumerator meuLapso(float qt,Tile1 obj,int c,int r)
+    IEnumerator meuLapso(float qt,Tile obj,int c,int r)
     {
         if(c==0 && r==0)
         {
@@ -331,7 +331,7 @@ public class CataTudo : MonoBehaviour
                 cols++;
                 // The array must be reallocated because its size is fixed at creation; the old
                 // balls were destroyed just above using the old size.
-                tiles = new Tile1[cols, lins];
+                tiles = new Tile[cols, lins];
                 posCamFinal = new Vector3(posCamFinal.x - .2f, posCamFinal.y + .2f, posCamFinal.z);
                 posFundoFinal = new Vector3(posFundoFinal.x - .2f, posFundoFinal.y + .2f, posFundoFinal.z);
                 objCam.transform.position = posCamFinal;
@@ -374,7 +374,7 @@ public class CataTudo : MonoBehaviour
                     }
                     if (tile1 != null && tile1.name == nomes[15])
                     {
-                        Tile1 tmp = tiles[Random.Range(0, cols), Random.Range(0, lins)];
+                        Tile tmp = tiles[Random.Range(0, cols), Random.Range(0, lins)];
                         // Picks a random filled cell that holds no special, nomes[12] to [15], and
                         // clears that colour; cells still empty from a refill are passed over.
                         while (tmp == null || tmp.tileObj.name == nomes[12] || tmp.tileObj.name == nomes[13] || tmp.tileObj.name == nomes[14] || tmp.tileObj.name == nomes[15])
@@ -458,7 +458,7 @@ public class CataTudo : MonoBehaviour
         }
     }
 
-    void RemoverObjsCor(Tile1 q)
+    void RemoverObjsCor(Tile q)
     {
         blsEspeciais[2] = true;
         for (int c = 0; c < cols; c++)
@@ -625,7 +625,7 @@ public class CataTudo : MonoBehaviour
             // Swaps the grid entries first, using the positions from before the tween; the objects
             // then move for half of aguarde, and the full aguarde passes before VerificarGrid, so
             // the tween has ended when the check runs.
-            Tile1 tileTemp = tiles[(int)t1.transform.position.x, (int)t1.transform.position.y];
+            Tile tileTemp = tiles[(int)t1.transform.position.x, (int)t1.transform.position.y];
             tiles[(int)t1.transform.position.x, (int)t1.transform.position.y] = tiles[(int)t2.transform.position.x, (int)t2.transform.position.y];
             tiles[(int)t2.transform.position.x, (int)t2.transform.position.y] = tileTemp;
             Vector3 tmpPos = t1.transform.position;
@@ -638,7 +638,7 @@ public class CataTudo : MonoBehaviour
         }
     }
 
-    IEnumerator DestruirItens(Tile1 n_item)
+    IEnumerator DestruirItens(Tile n_item)
     {
         if (n_item != null)
             iTween.ScaleTo(n_item.tileObj, Vector3.zero, aguarde);
@@ -696,7 +696,7 @@ public class CataTudo : MonoBehaviour
                     GameObject objTemp = Instantiate(tile[t], posResult, tile[t].transform.rotation);
                     objTemp.name = nomes[t];
                     objTemp.SetActive(INICIOU);
-                    tiles[a, i] = new Tile1(objTemp, objTemp.name);
+                    tiles[a, i] = new Tile(objTemp, objTemp.name);
                 }
                 if (tiles[a, i] != null && tiles[a, i-1] == null)
                 {

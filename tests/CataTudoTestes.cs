@@ -69,7 +69,7 @@ namespace Testes
         {
             Entrar();
             // Row 0 reads ZZ ZZ YY ZZ with ZZ above the YY: the swap makes one line of four.
-            var tiles = (Tile1[,])Campo("tiles");
+            var tiles = (Tile[,])Campo("tiles");
             foreach (var (x, y) in new[] { (0, 0), (1, 0), (3, 0), (2, 1) }) tiles[x, y].type = "ZZ";
             tiles[2, 0].type = "YY";
             Deslizar((2, 1), (2, 0), 0);
@@ -82,7 +82,7 @@ namespace Testes
         {
             Entrar();
             // Along row 0 from column 1 and up column 0 from row 1: two equal balls, an empty cell, two more.
-            var tiles = (Tile1[,])Campo("tiles");
+            var tiles = (Tile[,])Campo("tiles");
             foreach (int k in new[] { 1, 2, 4, 5 }) { tiles[k, 0].type = "ZZ"; tiles[0, k].type = "YY"; }
             tiles[3, 0] = tiles[0, 3] = null;
             typeof(CataTudo).GetField("fazerBusca", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Obj("CataTudo").GetComponent<CataTudo>(), true);
@@ -164,7 +164,7 @@ namespace Testes
         public void EspecialDeCorDuranteAReposicaoLimpaUmaCorQueHa()
         {
             var (x, y) = ComEspecial("CR");
-            var tiles = (Tile1[,])Campo("tiles");
+            var tiles = (Tile[,])Campo("tiles");
             GameObject vizinha = tiles[x + 1, y].tileObj;
             Assert.DoesNotContain(vizinha.name, bolas.Skip(12));
             // A refill under way: every cell but the special and its right neighbour is still empty.
