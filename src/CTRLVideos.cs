@@ -636,7 +636,6 @@ public class DownVideo : MonoBehaviour
         uwr.SendWebRequest();
 
         while(!uwr.isDone){  
-            float down_Perc = uwr.downloadProgress;
             Porcento.text = "Baixando " 
                 + Mathf.Floor(uwr.downloadProgress *100) 
                 + "% do vídeo número: " 
@@ -644,7 +643,7 @@ public class DownVideo : MonoBehaviour
                 + " (total = " + CTRLGeral.TOTAL_VIDEOS +" ).";
 
             // The bar grows to 500 units wide at 100%; e.g. progress 0.4 gives a width of 200.
-            Barra.rectTransform.sizeDelta = new Vector2(down_Perc*500,10);
+            Barra.rectTransform.sizeDelta = new Vector2(uwr.downloadProgress*500,10);
             yield return null;
         }
 
@@ -670,8 +669,7 @@ public class DownVideo : MonoBehaviour
             FileStream saveVideo = new FileStream(salvarDir, FileMode.Create);//create video.mp4 file
             saveVideo.Write(vidData, 0, vidData.Length);//write video data to video.mp4
             saveVideo.Close();
-            int i = CTRLGeral.INDICE_VIDEO;
-            CTRLGeral.VIDEOS[i] = salvarDir;
+            CTRLGeral.VIDEOS[CTRLGeral.INDICE_VIDEO] = salvarDir;
             // The new name is appended at the end, so list order can differ from video numbering.
             CTRLGeral.NOMES_VIDEOS.Add(CTRLGeral.DOWN_VIDEO);
             if (CTRLGeral.NOMES_VIDEOS.Count == 1){

@@ -95,13 +95,13 @@ public class CataTudo : MonoBehaviour
     {
         foreach (var c in Camera.allCameras)
         {
-            if(c.GetComponent<Camera>().name!="Main Camera")
+            if(c.name!="Main Camera")
             {
                 DestroyImmediate(c.gameObject);
             }
             else
             {
-                objCam = c.GetComponent<Camera>();
+                objCam = c;
             }
         }
 
@@ -398,8 +398,8 @@ public class CataTudo : MonoBehaviour
                     }
                     if (tile1 && tile2 && !trocaFeita)
                     {
-                        Vector2 r1 = (Vector2)tile1.transform.position;
-                        Vector2 r2 = (Vector2)tile2.transform.position;
+                        Vector2 r1 = tile1.transform.position;
+                        Vector2 r2 = tile2.transform.position;
 
                         int c = Mathf.Abs((int)r1.x - (int)r2.x);
                         int r = Mathf.Abs((int)r1.y - (int)r2.y);

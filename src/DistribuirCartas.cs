@@ -87,7 +87,7 @@ public class DistribuirCartas : MonoBehaviour
             int min = Mathf.FloorToInt(contarTempo / 60);
             // Example: contarTempo 75.4 gives min 1 and seg 15, shown as "01:15".
             int seg = Mathf.FloorToInt(contarTempo - min * 60) ;
-            CTRLGeral.PAINEL_INFO1_TXT = string.Format("{0:00}:{1:00}", min, seg).ToString();
+            CTRLGeral.PAINEL_INFO1_TXT = string.Format("{0:00}:{1:00}", min, seg);
             // Once the countdown reaches zero the clock stops until the first click restarts it
             // counting up from about zero.
             if (contarTempo <= 0 && memorizando)
@@ -216,9 +216,9 @@ public class DistribuirCartas : MonoBehaviour
             primeiro = true;
             Viradas[0] = EventSystem.current.currentSelectedGameObject;
             Viradas[0].transform.GetComponent<Button>().enabled = false;
-            Transform moverCartaF = Viradas[0].transform.GetChild(1).transform;
+            Transform moverCartaF = Viradas[0].transform.GetChild(1);
             // Lifting the cover by 150 reveals the face beneath it.
-            base.StartCoroutine(transformExt.MoverLocal(moverCartaF.transform, new Vector3(0, 150, 0), 0.2f));
+            base.StartCoroutine(transformExt.MoverLocal(moverCartaF, new Vector3(0, 150, 0), 0.2f));
             // StopCoroutine with a new enumerator does not match the running one, so an earlier
             // Liberar still completes.
             base.StopCoroutine(Liberar(0));
@@ -234,8 +234,8 @@ public class DistribuirCartas : MonoBehaviour
                 i.transform.GetComponent<Button>().enabled = false;
             }
                 
-            Transform moverCartaS = Viradas[1].transform.GetChild(1).transform;
-            base.StartCoroutine(transformExt.MoverLocal(moverCartaS.transform, new Vector3(0, 150, 0), 0.2f));
+            Transform moverCartaS = Viradas[1].transform.GetChild(1);
+            base.StartCoroutine(transformExt.MoverLocal(moverCartaS, new Vector3(0, 150, 0), 0.2f));
             base.StartCoroutine(temporizador(0.4f, "Verificar"));
             base.StopCoroutine(Liberar(0));
             base.StartCoroutine(Liberar(1));
@@ -267,10 +267,10 @@ public class DistribuirCartas : MonoBehaviour
 
             case "Erradas":
                 yield return new WaitForSeconds(qt);
-                Transform moverCarta = Viradas[0].transform.GetChild(1).transform;
-                base.StartCoroutine(transformExt.MoverLocal(moverCarta.transform, new Vector3(0, 0, 0), 0.2f));
-                Transform movercarta = Viradas[1].transform.GetChild(1).transform;
-                base.StartCoroutine(transformExt.MoverLocal(movercarta.transform, new Vector3(0, 0, 0), 0.2f));
+                Transform moverCarta = Viradas[0].transform.GetChild(1);
+                base.StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 0, 0), 0.2f));
+                Transform movercarta = Viradas[1].transform.GetChild(1);
+                base.StartCoroutine(transformExt.MoverLocal(movercarta, new Vector3(0, 0, 0), 0.2f));
                 yield return new WaitForSeconds(qt);
                 break;
 
@@ -300,8 +300,8 @@ public class DistribuirCartas : MonoBehaviour
     {
         foreach (GameObject objetos in GameObject.FindGameObjectsWithTag("Novo"))
         {
-            Transform moverCarta = objetos.transform.GetChild(1).transform;
-                base.StartCoroutine(transformExt.MoverLocal(moverCarta.transform, new Vector3(0, 0, 0), 0.2f));
+            Transform moverCarta = objetos.transform.GetChild(1);
+                base.StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 0, 0), 0.2f));
                 objetos.transform.GetComponent<Button>().enabled = true;
         }
         Alerta.GetComponent<Image>().sprite = txtInfo[1];
@@ -311,8 +311,8 @@ public class DistribuirCartas : MonoBehaviour
     {
         foreach (GameObject objetos in GameObject.FindGameObjectsWithTag("Novo"))
         {
-            Transform moverCarta = objetos.transform.GetChild(1).transform;
-            base.StartCoroutine(transformExt.MoverLocal(moverCarta.transform, new Vector3(0, 150, 0), 0.2f));
+            Transform moverCarta = objetos.transform.GetChild(1);
+            base.StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 150, 0), 0.2f));
             objetos.transform.GetComponent<Button>().enabled = false;
         }
     }

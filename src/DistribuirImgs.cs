@@ -228,8 +228,8 @@ public class DistribuirImgs : MonoBehaviour
     /// <summary>
     /// Wraps over 0..5 to match the six sprites in novaImg.
     /// </summary>
-    void imgProx() { CTRLGeral.BT_IMAGEM_PROXIMA = false; misturado = false; buscaAuto = false; qual = qual >= 5 ? qual = 0 : qual += 1; CTRLGeral.BOTAO_EXTRA_ATIVO = false; CTRLGeral.BOTAO_EXTRA_COR = Color.gray; trocaIMG(); }
-    void imgAnt() { CTRLGeral.BT_IMAGEM_ANTERIOR = false; misturado = false; buscaAuto = false; qual = qual <= 0 ? qual = 5 : qual -= 1; CTRLGeral.BOTAO_EXTRA_ATIVO = false; CTRLGeral.BOTAO_EXTRA_COR = Color.gray; trocaIMG(); }
+    void imgProx() { CTRLGeral.BT_IMAGEM_PROXIMA = false; misturado = false; buscaAuto = false; qual = qual >= 5 ? 0 : qual + 1; CTRLGeral.BOTAO_EXTRA_ATIVO = false; CTRLGeral.BOTAO_EXTRA_COR = Color.gray; trocaIMG(); }
+    void imgAnt() { CTRLGeral.BT_IMAGEM_ANTERIOR = false; misturado = false; buscaAuto = false; qual = qual <= 0 ? 5 : qual - 1; CTRLGeral.BOTAO_EXTRA_ATIVO = false; CTRLGeral.BOTAO_EXTRA_COR = Color.gray; trocaIMG(); }
 
     /// <summary>
     /// Self-restarting cycle through the previews every CTRLGeral.tpImg seconds. The flag is
@@ -239,7 +239,7 @@ public class DistribuirImgs : MonoBehaviour
     {
         if (buscaAuto)
         {
-            qual = qual >= 5 ? qual = 0 : qual += 1;
+            qual = qual >= 5 ? 0 : qual + 1;
             qbs[0].sprite = Instantiate(novaImg[qual]);
             yield return new WaitForSeconds(CTRLGeral.tpImg);
             if (!buscaAuto) { yield break; }

@@ -61,13 +61,13 @@ public class OlhoVivo : MonoBehaviour
 
         objFrase.GetComponent<Image>().sprite = imgsFrase[0];
 
-        for (int j = 0; j < ObjsChance.Length; j++) { ObjsChance[j].GetComponent<Image>().sprite = imgsChance[0]; Color cor = (Color32)new Color32(255, 255, 255, 100); ObjsChance[j].GetComponent<Image>().color = cor; }
+        for (int j = 0; j < ObjsChance.Length; j++) { ObjsChance[j].GetComponent<Image>().sprite = imgsChance[0]; ObjsChance[j].GetComponent<Image>().color = new Color32(255, 255, 255, 100); }
 
         for (int i = 0; i < imgs.Length; i++)
         {
             Imagens[i] = Painel_Imgs.transform.GetChild(i).gameObject;
             Imagens[i].GetComponentInChildren<Image>().sprite = imgs[i];
-            Color cor = (Color32)new Color32(255, 255, 255, 100); Imagens[i].GetComponentInChildren<Image>().color = cor;
+            Imagens[i].GetComponentInChildren<Image>().color = new Color32(255, 255, 255, 100);
             bts_Img[i] = Imagens[i].GetComponentInChildren<Button>();
             int t = i;
             // Copies i into t so each listener captures its own index instead of the loop's final
@@ -99,9 +99,9 @@ public class OlhoVivo : MonoBehaviour
         if (CTRLGeral.MENU_ABERTO && !Evidenciar && appIniciado)
         {
             Evidenciar = true;
-            for (int j = 0; j < ObjsChance.Length; j++) { Color cor = (Color32)new Color32(255, 255, 255, 100); ObjsChance[j].GetComponent<Image>().color = cor; }
+            for (int j = 0; j < ObjsChance.Length; j++) { ObjsChance[j].GetComponent<Image>().color = new Color32(255, 255, 255, 100); }
             for (int i = 0; i < imgs.Length; i++)
-            { Imagens[i].GetComponent<Button>().enabled = false; Color cor = (Color32)new Color32(255, 255, 255, 100); Imagens[i].GetComponentInChildren<Image>().color = cor; }
+            { Imagens[i].GetComponent<Button>().enabled = false; Imagens[i].GetComponentInChildren<Image>().color = new Color32(255, 255, 255, 100); }
             return;
         }
 
@@ -232,7 +232,7 @@ public class OlhoVivo : MonoBehaviour
         yield return new WaitForSeconds(.1f);
         Imagens[q].GetComponent<Image>().color = Color.red;
         yield return new WaitForSeconds(.1f);
-        if (piscando) { StartCoroutine(piscapisca(q)); } else { Color cor = (Color32)new Color32(255, 255, 255, 100); Imagens[q].GetComponent<Image>().color = cor; }
+        if (piscando) { StartCoroutine(piscapisca(q)); } else { Imagens[q].GetComponent<Image>().color = new Color32(255, 255, 255, 100); }
     }
     /// <summary>
     /// Reshuffles cell placement each round and redraws the u items already matched, then adds item
@@ -271,11 +271,11 @@ public class OlhoVivo : MonoBehaviour
 
         objFrase.SetActive(true);
         objFrase.GetComponent<Image>().sprite = imgsFrase[0];
-        for (int j = 0; j < ObjsChance.Length; j++) { Color cor = (Color32)new Color32(255, 255, 255, 100); ObjsChance[j].GetComponent<Image>().color = cor; }
+        for (int j = 0; j < ObjsChance.Length; j++) { ObjsChance[j].GetComponent<Image>().color = new Color32(255, 255, 255, 100); }
         for (int i = 0; i < imgs.Length; i++)
         {
             Imagens[i].GetComponent<Button>().enabled = false;
-            Color cor = (Color32)new Color32(255, 255, 255, 100); Imagens[i].GetComponentInChildren<Image>().color = cor;
+            Imagens[i].GetComponentInChildren<Image>().color = new Color32(255, 255, 255, 100);
         }
 
         yield return new WaitForSeconds(1);

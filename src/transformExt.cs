@@ -5,7 +5,6 @@ using System.Collections.Generic;
 public static class transformExt {
     //MOVIMENTO SUAVE DEVAGAR
     public static IEnumerator Mover(this Transform t, Vector3 atuar, float tempo){ 
-        Vector3 alvoFim = t.position;           //store our original transform, for later assignment
         Vector3 difV = atuar - t.position;//difference vector between current and desired position
         // The whole distance, fraction included, is travelled over tempo.
         float difT = difV.magnitude;
@@ -20,10 +19,8 @@ public static class transformExt {
             yield return null;//return out of this loop and finish this frame
         }
         t.position = atuar;//slam the object to our desired position (just a safety in case we fly past it, or the calculations are not perfect)
-        atuar = alvoFim;
     }
     public static IEnumerator MoverLocal(this Transform t, Vector3 atuar, float tempo){ 
-        Vector3 alvoFim = t.localPosition;
         Vector3 difV = atuar - t.localPosition;
         float difT = difV.magnitude;
         difV.Normalize();
@@ -35,7 +32,6 @@ public static class transformExt {
             yield return null;
         }
         t.localPosition = atuar;
-        atuar = alvoFim;
     }
     
     public static IEnumerator Escalonar(this Transform t, Vector3 atuar, float tempo){ 
