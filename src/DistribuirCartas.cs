@@ -112,7 +112,7 @@ public class DistribuirCartas : MonoBehaviour
     {
         CTRLGeral.RETORNAR = false;
         CTRLGeral.TOCANDO = false;
-        base.StartCoroutine(CarregarCena(1));
+        StartCoroutine(CarregarCena(1));
     }
 
     private void distribuir()
@@ -159,7 +159,7 @@ public class DistribuirCartas : MonoBehaviour
     {
         CTRLGeral.ATIVIDADE = 0;
         // A restart drops the last round's timers, so no old one covers or frees the new deal.
-        base.StopAllCoroutines();
+        StopAllCoroutines();
         Alerta.GetComponent<Image>().sprite = txtInfo[0];
         Alerta.SetActive(true);
         //informação na tela para informar o inicio da sequencia
@@ -174,7 +174,7 @@ public class DistribuirCartas : MonoBehaviour
         primeiro = false;
         Mostrar();
         // After tempoMostra seconds the cards are covered and clicks are enabled.
-        base.StartCoroutine(temporizador(tempoMostra, "Ocultar"));
+        StartCoroutine(temporizador(tempoMostra, "Ocultar"));
     }
     /// <summary>
     /// Draws each of 0..19 once and folds values 10..19 down to 0..9, so every pair value appears
@@ -218,11 +218,11 @@ public class DistribuirCartas : MonoBehaviour
             Viradas[0].transform.GetComponent<Button>().enabled = false;
             Transform moverCartaF = Viradas[0].transform.GetChild(1);
             // Lifting the cover by 150 reveals the face beneath it.
-            base.StartCoroutine(transformExt.MoverLocal(moverCartaF, new Vector3(0, 150, 0), 0.2f));
+            StartCoroutine(transformExt.MoverLocal(moverCartaF, new Vector3(0, 150, 0), 0.2f));
             // StopCoroutine with a new enumerator does not match the running one, so an earlier
             // Liberar still completes.
-            base.StopCoroutine(Liberar(0));
-            base.StartCoroutine(Liberar(0.5f));
+            StopCoroutine(Liberar(0));
+            StartCoroutine(Liberar(0.5f));
         }
         else if (primeiro && liberarClique)
         {
@@ -235,10 +235,10 @@ public class DistribuirCartas : MonoBehaviour
             }
                 
             Transform moverCartaS = Viradas[1].transform.GetChild(1);
-            base.StartCoroutine(transformExt.MoverLocal(moverCartaS, new Vector3(0, 150, 0), 0.2f));
-            base.StartCoroutine(temporizador(0.4f, "Verificar"));
-            base.StopCoroutine(Liberar(0));
-            base.StartCoroutine(Liberar(1));
+            StartCoroutine(transformExt.MoverLocal(moverCartaS, new Vector3(0, 150, 0), 0.2f));
+            StartCoroutine(temporizador(0.4f, "Verificar"));
+            StopCoroutine(Liberar(0));
+            StartCoroutine(Liberar(1));
         }
     }
     /// <summary>
@@ -262,15 +262,15 @@ public class DistribuirCartas : MonoBehaviour
             case "Ocultar":
                 yield return new WaitForSeconds(qt);
                 TamparCartas();
-                base.StartCoroutine(Liberar(0.2f));
+                StartCoroutine(Liberar(0.2f));
                 yield break;
 
             case "Erradas":
                 yield return new WaitForSeconds(qt);
                 Transform moverCarta = Viradas[0].transform.GetChild(1);
-                base.StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 0, 0), 0.2f));
+                StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 0, 0), 0.2f));
                 Transform movercarta = Viradas[1].transform.GetChild(1);
-                base.StartCoroutine(transformExt.MoverLocal(movercarta, new Vector3(0, 0, 0), 0.2f));
+                StartCoroutine(transformExt.MoverLocal(movercarta, new Vector3(0, 0, 0), 0.2f));
                 yield return new WaitForSeconds(qt);
                 break;
 
@@ -301,7 +301,7 @@ public class DistribuirCartas : MonoBehaviour
         foreach (GameObject objetos in GameObject.FindGameObjectsWithTag("Novo"))
         {
             Transform moverCarta = objetos.transform.GetChild(1);
-                base.StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 0, 0), 0.2f));
+                StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 0, 0), 0.2f));
                 objetos.transform.GetComponent<Button>().enabled = true;
         }
         Alerta.GetComponent<Image>().sprite = txtInfo[1];
@@ -312,7 +312,7 @@ public class DistribuirCartas : MonoBehaviour
         foreach (GameObject objetos in GameObject.FindGameObjectsWithTag("Novo"))
         {
             Transform moverCarta = objetos.transform.GetChild(1);
-            base.StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 150, 0), 0.2f));
+            StartCoroutine(transformExt.MoverLocal(moverCarta, new Vector3(0, 150, 0), 0.2f));
             objetos.transform.GetComponent<Button>().enabled = false;
         }
     }
@@ -339,7 +339,7 @@ public class DistribuirCartas : MonoBehaviour
             Viradas[0].transform.tag = "Novo";
                 Viradas[1].transform.tag = "Novo";
                 // Mismatched cards are covered again after 0.4 s so the player can see them.
-                base.StartCoroutine(temporizador(0.4f, "Erradas"));
+                StartCoroutine(temporizador(0.4f, "Erradas"));
             }
         
     }
