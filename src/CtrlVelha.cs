@@ -121,7 +121,7 @@ public class CtrlVelha : MonoBehaviour
             // The int bounds are exclusive, so mC is 0 to 7, leaving out the winner's face US[8],
             // and pC is any of the nine cells.
             int mC = Random.Range(0, US.Length - 1);
-            int pC = Random.Range(0, 9);
+            int pC = Random.Range(0, PCS.Length);
             if ((Marcar[pC] == idUS) && (!Vencedor))
             {
                 PCS[pC].gameObject.GetComponent<Image>().sprite = US[mC];
@@ -205,8 +205,9 @@ public class CtrlVelha : MonoBehaviour
             US_Jogou = true;
             for (int i = 0; i < PCS.Length; i++) { PCS[i].interactable = false; }
             // The user's win is checked immediately; if it ends the game, QuemVenceu sets
-            // JogadaNum to 10, and the check at line 97 then keeps the computer from replying.
-            verificarVitoria(1);
+            // JogadaNum to 10, and the JogadaNum < 9 check in Update then keeps the computer from
+            // replying.
+            verificarVitoria(idUS);
         }
         else
         {
@@ -342,7 +343,7 @@ public class CtrlVelha : MonoBehaviour
                 {
                     // Random.Range with int arguments excludes the upper bound, so this draws any of
                     // the nine cells until it finds a free one.
-                    id = Random.Range(0, 9); //joga randomico uma jogada..
+                    id = Random.Range(0, PCS.Length); //joga randomico uma jogada..
                     if (Marcar[id] == 0)
                     {
                         Marcar[id] = idIA; /*Marcar a jogada..*/
@@ -359,7 +360,7 @@ public class CtrlVelha : MonoBehaviour
         QuemJoga.gameObject.GetComponent<Image>().sprite = txtInfo[0];
         // The win check for the computer runs after the cells are unlocked, so a loss result is
         // shown over a board that can take clicks until Reiniciar resets it.
-        verificarVitoria(2);
+        verificarVitoria(idIA);
     }
     #endregion
 
@@ -373,7 +374,7 @@ public class CtrlVelha : MonoBehaviour
                 PCS[i].gameObject.GetComponent<Image>().sprite = BL;
                 PCS[i].gameObject.GetComponent<Image>().color = corBLs;
             }
-            else if (q == 1)
+            else if (q == idUS)
             {
                 //Aqui muda a figura do vencedor..
                 PCS[i].gameObject.GetComponent<Image>().sprite = US[8];
@@ -407,7 +408,7 @@ public class CtrlVelha : MonoBehaviour
     /// </summary>
     private void QuemVenceu(int q)//fazer dejogo as vitórias..
     {
-        if (q == 2)
+        if (q == idIA)
         {
             QuemJoga.gameObject.GetComponent<Image>().sprite = txtInfo[1];
             Vitoria.transform.GetChild(0).GetComponent<Image>().sprite = txtResultado[2];
@@ -417,7 +418,7 @@ public class CtrlVelha : MonoBehaviour
             US_Jogou = true;
             MostrarLinhaVencedora(q);
         }
-        else if (q == 1)
+        else if (q == idUS)
         {
             QuemJoga.gameObject.GetComponent<Image>().sprite = txtInfo[0];
             Vitoria.transform.GetChild(0).GetComponent<Image>().sprite = txtResultado[0];

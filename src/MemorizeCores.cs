@@ -154,7 +154,7 @@ public class MemorizeCores : MonoBehaviour
             proxNivel = 0;
         }
 
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < btCores.Length; i++)
         {
             if (i < maxCor)
             {

@@ -166,7 +166,7 @@ public class OlhoVivo : MonoBehaviour
         {
             u++;
             // Ten correct presses win, matching the ten display cells.
-            if (u < 10)
+            if (u < Amostra.Length)
             {
                 GameObject yy = Instantiate(AudioToque, new Vector3(0, 0, 0), Quaternion.identity);
                 yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
@@ -195,7 +195,7 @@ public class OlhoVivo : MonoBehaviour
             // loses the game.
             k++;
             ObjsChance[k - 1].GetComponent<Image>().sprite = imgsChance[1];
-            if (k < 3)
+            if (k < ObjsChance.Length)
             {
                 GameObject yy = Instantiate(AudioErro, new Vector3(0, 0, 0), Quaternion.identity);
                 yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;

@@ -412,7 +412,7 @@ public class PainelLateral : MonoBehaviour {
                 }
         }
         btTocarMidias.GetComponent<Image>().sprite = imgPausa;
-        btTocarMidias.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        btTocarMidias.GetComponent<Image>().color = Color.white;
     }
     /// <summary>
     /// Wraps backward: Nm 0 becomes Musicas.Length - 1.
@@ -443,7 +443,7 @@ public class PainelLateral : MonoBehaviour {
 
         print("Anterior: " + tipo);
         btTocarMidias.GetComponent<Image>().sprite = imgPausa;
-        btTocarMidias.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        btTocarMidias.GetComponent<Image>().color = Color.white;
     }
 
     // Play - Pause
@@ -485,7 +485,7 @@ public class PainelLateral : MonoBehaviour {
             MidiaParada = false;
         } else {
             btTocarMidias.GetComponent<Image>().sprite = imgTocar;
-            btTocarMidias.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+            btTocarMidias.GetComponent<Image>().color = Color.white;
         }
     }
     public void PararMidia() {
@@ -505,7 +505,7 @@ public class PainelLateral : MonoBehaviour {
         }
         print("Stop: " + tipo);
         btTocarMidias.GetComponent<Image>().sprite = imgTocar;
-        btTocarMidias.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        btTocarMidias.GetComponent<Image>().color = Color.white;
     }
     /// <summary>
     /// Only stores the value and raises a flag; Update applies it to the AudioSource on the next
