@@ -33,7 +33,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
 
     GameObject cam;
     private string arquivo;
-    int qVd, T1;
+    int qVd, playPause;
 
     /// <summary>
     /// Both arrays are indexed by video number minus one; idVds[i] is true once video i is on the
@@ -154,7 +154,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     }
     /// <summary>
     /// Shows the waiting overlay for 2 seconds, then starts playback as if Play were pressed, which
-    /// makes T1 odd.
+    /// makes playPause odd.
     /// </summary>
     IEnumerator tocarPrimeiro (){
         uiEspera.gameObject.SetActive(true);
@@ -471,11 +471,11 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
             videoPlayer.url = CTRLGeral.VIDEOS[0];
         }
         videoRodando = true;
-        // T1 alternates 1 and 0: odd means play, even means pause. Stop resets it to 0, so the
-        // next press plays.
-        T1 ++;
-        T1 %= 2;
-        if (T1 == 1){
+        // playPause alternates 1 and 0: odd means play, even means pause. Stop resets it to 0, so
+        // the next press plays.
+        playPause ++;
+        playPause %= 2;
+        if (playPause == 1){
             videoPlayer.isLooping = false;
             // Taken off before it is added, so after several pauses one clip end calls Verifique
             // once.
@@ -499,7 +499,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     void ClicouStop()
     {
         if (videoPlayer == null) return;
-        T1 = 0;
+        playPause = 0;
         videoPlayer.Stop();
         audioPlayer.Stop();
         videoRodando = false;
@@ -508,7 +508,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     {
         // While the video changes there is no player, so only the clip end's own call goes on.
         if (videoPlayer == null && !VD_Automatico) return;
-        T1 = 1;
+        playPause = 1;
         if (VD_Automatico == true)
         {
             VD_Automatico = false;
@@ -538,7 +538,7 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     void ClicouPrev()
     {
         if (videoPlayer == null) return;
-        T1 = 1;
+        playPause = 1;
 
         if (qVd > 0){
             qVd --;

@@ -148,8 +148,8 @@ public class DistribuirImgs : MonoBehaviour
 
             case 2:
                 CTRLGeral.BOTAO_EXTRA_ATIVO = false; CTRLGeral.BOTAO_EXTRA_COR = Color.gray;
-                GameObject yy = Instantiate(Aplausos, new Vector3(0, 0, 0), Quaternion.identity);
-                yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                GameObject som = Instantiate(Aplausos, new Vector3(0, 0, 0), Quaternion.identity);
+                som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
                 misturado = false;
                 break;
         }
@@ -201,13 +201,13 @@ public class DistribuirImgs : MonoBehaviour
                     // The empty tile jumps to the clicked tile's spot at once while the clicked
                     // tile animates into the old empty spot.
                     qbs[a].rectTransform.localPosition = pos2;
-                    GameObject yy = Instantiate(audioEfxCerto, new Vector3(0, 0, 0), Quaternion.identity);
-                    yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                    GameObject som = Instantiate(audioEfxCerto, new Vector3(0, 0, 0), Quaternion.identity);
+                    som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
                 }
                 else
                 {
-                    GameObject yy = Instantiate(audioEfxErro, new Vector3(0, 0, 0), Quaternion.identity);
-                    yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                    GameObject som = Instantiate(audioEfxErro, new Vector3(0, 0, 0), Quaternion.identity);
+                    som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
                 }
             }
         }

@@ -143,8 +143,8 @@ public class OlhoVivo : MonoBehaviour
 
         manusearBts(true);
 
-        GameObject yy = Instantiate(AudioToque, new Vector3(0, 0, 0), Quaternion.identity);
-        yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+        GameObject som = Instantiate(AudioToque, new Vector3(0, 0, 0), Quaternion.identity);
+        som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
 
         Amostra[N2[0]].GetComponent<Image>().color = Color.white;
         Amostra[N2[0]].GetComponent<Image>().sprite = imgs[N1[0]];
@@ -168,8 +168,8 @@ public class OlhoVivo : MonoBehaviour
             // Ten correct presses win, matching the ten display cells.
             if (u < Amostra.Length)
             {
-                GameObject yy = Instantiate(AudioToque, new Vector3(0, 0, 0), Quaternion.identity);
-                yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                GameObject som = Instantiate(AudioToque, new Vector3(0, 0, 0), Quaternion.identity);
+                som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
                 StartCoroutine(novoObjeto(u, 0.5f));
             }
             else
@@ -179,8 +179,8 @@ public class OlhoVivo : MonoBehaviour
                     Amostra[i].GetComponent<Image>().color = Color.clear;
                     Amostra[i].GetComponent<Image>().sprite = null;
                 }
-                GameObject yy = Instantiate(AudioVitoria, new Vector3(0, 0, 0), Quaternion.identity);
-                yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                GameObject som = Instantiate(AudioVitoria, new Vector3(0, 0, 0), Quaternion.identity);
+                som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
                 Vitoria.SetActive(true);
                 objFrase.SetActive(false);
                 k = 0;
@@ -197,13 +197,13 @@ public class OlhoVivo : MonoBehaviour
             ObjsChance[k - 1].GetComponent<Image>().sprite = imgsChance[1];
             if (k < ObjsChance.Length)
             {
-                GameObject yy = Instantiate(AudioErro, new Vector3(0, 0, 0), Quaternion.identity);
-                yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                GameObject som = Instantiate(AudioErro, new Vector3(0, 0, 0), Quaternion.identity);
+                som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
             }
             else
             {
-                GameObject yy = Instantiate(AudioDerrota, new Vector3(0, 0, 0), Quaternion.identity);
-                yy.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
+                GameObject som = Instantiate(AudioDerrota, new Vector3(0, 0, 0), Quaternion.identity);
+                som.GetComponent<AudioSource>().volume = CTRLGeral.VOLUME_FX;
                 objFrase.SetActive(false);
                 Derrota.SetActive(true);
                 k = 0;

@@ -1,7 +1,7 @@
 using UnityEngine;
 public static class ProcessosExtras
 {
-    #region IteweenEspecial
+    #region iTweenEspecial
     public static void Escalonar(GameObject obj, Vector3 escala, float vel)
     {
         iTween.ScaleTo(obj, iTween.Hash("scale", escala, "time", vel));
