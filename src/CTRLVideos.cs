@@ -407,7 +407,6 @@ public class CTRLVideos : MonoBehaviour, IPointerEnterHandler
     /// </summary>
     void Verifique(VideoPlayer videoPlayer){
         StartCoroutine(removerVDPlayer(videoPlayer, audioPlayer));
-        videoPlayer = null;
     }
     IEnumerator removerVDPlayer(VideoPlayer VD, AudioSource AD)
     {
