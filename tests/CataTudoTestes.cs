@@ -1,10 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
-using UnityEngine;
-using Xunit;
-using static Testes.Jogo;
-using static Testes.Ver;
 
 namespace Testes
 {
@@ -12,7 +6,6 @@ namespace Testes
     {
         static readonly string[] bolas = { "RS", "VM", "RX", "AZ", "OL", "VD", "AM", "LR", "DM", "RB", "ES", "TP", "LH", "HV", "BB", "CR" };
 
-        /// <summary>The balls on the board by their grid cell.</summary>
         static Dictionary<(int, int), string> Tabuleiro() => Motor.Hierarquia()
             .Where(g => bolas.Contains(g.name) && g.GetComponent<BoxCollider2D>() != null)
             .GroupBy(g => ((int)g.transform.position.x, (int)g.transform.position.y)).ToDictionary(c => c.Key, c => c.First().name);
@@ -41,8 +34,8 @@ namespace Testes
             Cmd("clicar btAtividade5", "esperar 5");
         }
 
-        static object Campo(string nome) =>
-            typeof(CataTudo).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Obj("CataTudo").GetComponent<CataTudo>());
+        static FieldInfo Campo(string nome) => typeof(CataTudo).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance);
+        static Tile[,] Tiles() => (Tile[,])Campo("tiles").GetValue(Obj("CataTudo").GetComponent<CataTudo>());
 
         static void Deslizar((int, int) de, (int, int) para, float espera = 2) =>
             Cmd($"deslizar {de.Item1} {de.Item2} {para.Item1} {para.Item2}", "esperar " + espera);
@@ -69,7 +62,7 @@ namespace Testes
         {
             Entrar();
             // Row 0 reads ZZ ZZ YY ZZ with ZZ above the YY: the swap makes one line of four.
-            var tiles = (Tile[,])Campo("tiles");
+            var tiles = Tiles();
             foreach (var (x, y) in new[] { (0, 0), (1, 0), (3, 0), (2, 1) }) tiles[x, y].type = "ZZ";
             tiles[2, 0].type = "YY";
             Deslizar((2, 1), (2, 0), 0);
@@ -82,10 +75,10 @@ namespace Testes
         {
             Entrar();
             // Along row 0 from column 1 and up column 0 from row 1: two equal balls, an empty cell, two more.
-            var tiles = (Tile[,])Campo("tiles");
+            var tiles = Tiles();
             foreach (int k in new[] { 1, 2, 4, 5 }) { tiles[k, 0].type = "ZZ"; tiles[0, k].type = "YY"; }
             tiles[3, 0] = tiles[0, 3] = null;
-            typeof(CataTudo).GetField("fazerBusca", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Obj("CataTudo").GetComponent<CataTudo>(), true);
+            Campo("fazerBusca").SetValue(Obj("CataTudo").GetComponent<CataTudo>(), true);
             Exemplo.Hospedeiro.Quadros(1);
             Assert.All(new[] { 1, 2, 4, 5 }, k => { Assert.NotNull(tiles[k, 0]); Assert.NotNull(tiles[0, k]); });
         }
@@ -111,7 +104,6 @@ namespace Testes
             Assert.Equal(antes[(1, 0)], Tabuleiro()[(0, 0)]);
         }
 
-        /// <summary>A board with the special ball, found by trying seeds.</summary>
         static (int, int) ComEspecial(string especial)
         {
             for (int semente = 1; ; semente++)
@@ -155,7 +147,6 @@ namespace Testes
             var antes = Motor.Hierarquia().Where(g => bolas.Contains(g.name)).ToList();
             Cmd($"tocar {x} {y}", "esperar 0.3");
             Assert.True(ctrlMenus.PONTOS >= 120);
-            var limpas = antes.Where(g => g == null).ToList();
             string cor = antes.First(g => g == null && g.name != "CR").name;
             Assert.All(antes.Where(g => g.name == cor), g => Assert.True(g == null));
         }
@@ -164,7 +155,7 @@ namespace Testes
         public void EspecialDeCorDuranteAReposicaoLimpaUmaCorQueHa()
         {
             var (x, y) = ComEspecial("CR");
-            var tiles = (Tile[,])Campo("tiles");
+            var tiles = Tiles();
             GameObject vizinha = tiles[x + 1, y].tileObj;
             Assert.DoesNotContain(vizinha.name, bolas.Skip(12));
             // A refill under way: every cell but the special and its right neighbour is still empty.
@@ -199,14 +190,6 @@ namespace Testes
             Assert.NotNull(Obj("Vitoria"));
             Cmd("esperar 15");
             Assert.DoesNotContain("Exception", Saida.ToString());
-        }
-
-        [Fact]
-        public void MenuVoltaDoCataTudo()
-        {
-            Entrar();
-            Cmd("clicar btMenu", "esperar 0.5");
-            Assert.Equal(1, Cena);
         }
     }
 }

@@ -1,11 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-using static Testes.Jogo;
-using static Testes.Ver;
-
 namespace Testes
 {
     public class FigurasTestes
@@ -13,7 +5,7 @@ namespace Testes
         static void Entrar(int botao) => Cmd("clicar btAtividade" + botao, "esperar 1");
 
         /// <summary>The home slot (0 to 8) of a grid position, as the scene lays the pieces out.</summary>
-        static int Casa(Vector2 p) => (int)System.Math.Round((p.x + 220) / 220) + 3 * (int)System.Math.Round((220 - p.y) / 220);
+        static int Casa(Vector2 p) => (int)Math.Round((p.x + 220) / 220) + 3 * (int)Math.Round((220 - p.y) / 220);
 
         /// <summary>Which piece stands in each slot; 9, the hidden gap, fills the free one.</summary>
         static int[] Tabuleiro()
@@ -83,24 +75,16 @@ namespace Testes
             Assert.NotNull(Obj("NumerosFake"));
             Cmd("clicar btIniciar", "esperar 0.2");
             Assert.Null(Obj("NumerosFake"));
+            Assert.All(Enumerable.Range(1, 8), a => Assert.Equal("0" + a, Texto(a.ToString())));
             int[] antes = Tabuleiro();
-            int gap = System.Array.IndexOf(antes, 9);
-            int longe = Enumerable.Range(0, 9).First(s => System.Math.Abs(s % 3 - gap % 3) + System.Math.Abs(s / 3 - gap / 3) > 1);
+            int gap = Array.IndexOf(antes, 9);
+            int longe = Enumerable.Range(0, 9).First(s => Math.Abs(s % 3 - gap % 3) + Math.Abs(s / 3 - gap / 3) > 1);
             Cmd("clicar " + antes[longe], "esperar 0.5");
             Assert.Equal(antes, Tabuleiro());
             Assert.Equal("erro", Tocando("erro(Clone)"));
             Cmd("clicar btExtras", "esperar 0.1");
             Assert.NotNull(Obj("Inteira"));
             Assert.Null(Obj("1"));
-        }
-
-        [Fact]
-        public void MovimentoNumerosNasPecas()
-        {
-            Novo();
-            Entrar(4);
-            Cmd("valor Numeros 1", "clicar btIniciar", "esperar 0.1");
-            Assert.All(Enumerable.Range(1, 8), a => Assert.Equal("0" + a, Obj(a.ToString()).GetComponentInChildren<Text>().text));
         }
 
         static GameObject[] Figuras() => Motor.Hierarquia().Where(g => g.name == "imagens").ToArray();
@@ -146,18 +130,6 @@ namespace Testes
             Cmd("arrastar imagens#1 " + certa, "esperar 0.5");
             Assert.Equal(Pos(certa), Pos("imagens#1"));
             Assert.StartsWith("cara", Figura("imagens#1"));
-        }
-
-        [Fact]
-        public void MenuVoltaDosJogosDeFiguras()
-        {
-            foreach (int botao in new[] { 4, 6 })
-            {
-                Novo();
-                Entrar(botao);
-                Cmd("clicar btMenu", "esperar 0.5");
-                Assert.Equal(1, Cena);
-            }
         }
     }
 }

@@ -1,12 +1,16 @@
-using System;
+global using System;
+global using System.Collections.Generic;
+global using System.Linq;
+global using UnityEngine;
+global using UnityEngine.UI;
+global using Xunit;
+global using static Testes.Jogo;
+global using static Testes.Ver;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Reflection;
 using Exemplo;
-using UnityEngine;
-using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -56,21 +60,14 @@ namespace Testes
         public static GameObject Obj(string nome) => Hospedeiro.Achar(nome);
         public static int Cena => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
     }
-}
-
-namespace Testes
-{
-    using System.Linq;
-    using UnityEngine.UI;
 
     public static class Ver
     {
-        public static string Texto(string nome) => Jogo.Obj(nome).GetComponent<Text>().text;
+        public static string Texto(string nome) => Jogo.Obj(nome).GetComponentInChildren<Text>().text;
         public static string Figura(string nome) => Jogo.Obj(nome).GetComponent<Image>().sprite?.name;
-        public static UnityEngine.Vector2 Pos(string nome) => ((UnityEngine.RectTransform)Jogo.Obj(nome).transform).anchoredPosition;
-        /// <summary>The clip that the object's AudioSource plays, or null.</summary>
+        public static Vector2 Pos(string nome) => ((RectTransform)Jogo.Obj(nome).transform).anchoredPosition;
         public static string Tocando(string nome) =>
-            Jogo.Obj(nome).GetComponents<UnityEngine.AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).FirstOrDefault();
-        public static int Quantos(string nome) => UnityEngine.Motor.Hierarquia().Count(g => g.name == nome);
+            Jogo.Obj(nome).GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).FirstOrDefault();
+        public static int Quantos(string nome) => Motor.Hierarquia().Count(g => g.name == nome);
     }
 }

@@ -1,11 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-using static Testes.Jogo;
-using static Testes.Ver;
-
 namespace Testes
 {
     public class MemoriaTestes
@@ -82,11 +74,11 @@ namespace Testes
             {
                 List<string> seq = Sequencia();
                 Assert.Equal(rodada, seq.Count);
-                foreach (string cor in seq) Cmd("clicar btCor" + System.Array.IndexOf(nomes, cor));
+                foreach (string cor in seq) Cmd("clicar btCor" + Array.IndexOf(nomes, cor));
                 Assert.Equal(rodada.ToString(), Texto("TextoInfos"));
             }
             List<string> ultima = Sequencia();
-            int errada = (System.Array.IndexOf(nomes, ultima[0]) + 1) % 4;
+            int errada = (Array.IndexOf(nomes, ultima[0]) + 1) % 4;
             Cmd("clicar btCor" + errada);
             Assert.Equal("mensagem1", Figura("Imagem"));
             Cmd("esperar 5");
@@ -104,6 +96,9 @@ namespace Testes
             Assert.DoesNotContain("Exception", Saida.ToString());
         }
 
+        static Color Cor(int i) => Obj("btCor" + i).GetComponent<Image>().color;
+        static int Botoes() => Enumerable.Range(0, 8).Count(i => Obj("btCor" + i) != null);
+
         [Fact]
         public void MemorizeGiroVoltaAoTrocarDeNivelNaRodada()
         {
@@ -113,7 +108,7 @@ namespace Testes
             var acesos = new HashSet<int>();
             for (int i = 0; i < 40; i++)
             {
-                acesos.UnionWith(Enumerable.Range(0, 8).Where(c => Obj("btCor" + c).GetComponent<Image>().color == Color.white));
+                acesos.UnionWith(Enumerable.Range(0, 8).Where(c => Cor(c) == Color.white));
                 Exemplo.Hospedeiro.Quadros(1);
             }
             Assert.True(acesos.Count >= 2);
@@ -125,22 +120,21 @@ namespace Testes
             Novo();
             Entrar(2);
             Cmd("esperar 0.1");
-            int aceso = Enumerable.Range(0, 4).Single(i => Obj("btCor" + i).GetComponent<Image>().color == Color.white);
+            int aceso = Enumerable.Range(0, 4).Single(i => Cor(i) == Color.white);
             Cmd("esperar 0.3");
-            Assert.NotEqual(Color.white, Obj("btCor" + aceso).GetComponent<Image>().color);
-            Assert.Equal(4, Enumerable.Range(0, 8).Count(i => Obj("btCor" + i) != null));
+            Assert.NotEqual(Color.white, Cor(aceso));
+            Assert.Equal(4, Botoes());
             Cmd("clicar btExtras", "esperar 0.1");
-            Assert.Equal("MÉDIO", Obj("btExtras").GetComponentInChildren<Text>().text);
-            Assert.Equal(8, Enumerable.Range(0, 8).Count(i => Obj("btCor" + i) != null));
+            Assert.Equal("MÉDIO", Texto("btExtras"));
+            Assert.Equal(8, Botoes());
             Cmd("clicar btExtras", "esperar 0.1");
-            Assert.Equal("DIFÍCIL", Obj("btExtras").GetComponentInChildren<Text>().text);
-            Assert.Equal(Color.gray, Obj("btCor7").GetComponent<Image>().color);
+            Assert.Equal("DIFÍCIL", Texto("btExtras"));
+            Assert.Equal(Color.gray, Cor(7));
             Cmd("clicar btExtras", "esperar 0.1");
-            Assert.Equal("FÁCIL", Obj("btExtras").GetComponentInChildren<Text>().text);
-            Assert.Equal(4, Enumerable.Range(0, 8).Count(i => Obj("btCor" + i) != null));
+            Assert.Equal("FÁCIL", Texto("btExtras"));
+            Assert.Equal(4, Botoes());
         }
 
-        /// <summary>The pictures shown in the display cells.</summary>
         static HashSet<string> Amostras() => new HashSet<string>(
             Motor.Hierarquia().Where(g => g.name.StartsWith("Amostra_")).Select(g => g.GetComponent<Image>().sprite?.name).Where(n => n != null));
 
@@ -198,18 +192,6 @@ namespace Testes
             Pressionar(Errada());
             Assert.Null(Obj("Derrota"));
             Assert.Equal("chance", Figura("Chance1"));
-        }
-
-        [Fact]
-        public void MenuVoltaDosJogosDeMemoria()
-        {
-            foreach (int botao in new[] { 1, 2, 8 })
-            {
-                Novo();
-                Entrar(botao);
-                Cmd("clicar btMenu", "esperar 0.5");
-                Assert.Equal(1, Cena);
-            }
         }
     }
 }

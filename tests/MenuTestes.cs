@@ -1,18 +1,24 @@
-using Xunit;
-using static Testes.Jogo;
-
 namespace Testes
 {
     public class MenuTestes
     {
-        [Theory]
-        [InlineData(1, 2)] [InlineData(2, 3)] [InlineData(3, 4)] [InlineData(4, 5)] [InlineData(5, 6)]
-        [InlineData(6, 7)] [InlineData(7, 8)] [InlineData(8, 9)] [InlineData(9, 10)]
-        public void CadaBotaoAbreSuaCena(int botao, int cena)
+        [Fact]
+        public void CadaBotaoAbreSuaCenaEOMenuVoltaComUmPainelEUmTocador()
         {
             Novo();
-            Cmd("clicar btAtividade" + botao, "esperar 0.1");
-            Assert.Equal(cena, Cena);
+            // QUEBRA-CABEÇA (3) last: nothing there leads back.
+            foreach (int botao in new[] { 1, 2, 4, 5, 6, 7, 8, 9, 3 })
+            {
+                Cmd("clicar btAtividade" + botao, "esperar 1");
+                Assert.Equal(botao + 1, Cena);
+                if (botao == 3) break;
+                Cmd("clicar btMenu", "esperar 1");
+                Assert.Equal(1, Cena);
+                Assert.Equal(1, Quantos("PainelLateral"));
+                Assert.Equal(1, Quantos("SomAmbiente"));
+                Assert.Equal("musica1", Tocando("PainelLateral"));
+            }
+            Assert.DoesNotContain("Exception", Saida.ToString());
         }
 
         [Fact]

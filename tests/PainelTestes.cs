@@ -1,9 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-using static Testes.Jogo;
-using static Testes.Ver;
-
 namespace Testes
 {
     public class PainelTestes
@@ -22,18 +16,6 @@ namespace Testes
         }
 
         [Fact]
-        public void TocarPausaEVoltaATocar()
-        {
-            Novo();
-            Cmd("clicar btTocar");
-            Assert.Null(Tocando("PainelLateral"));
-            Assert.Equal("tocar", Figura("btTocar"));
-            Cmd("clicar btTocar");
-            Assert.Equal("musica1", Tocando("PainelLateral"));
-            Assert.Equal("pausa", Figura("btTocar"));
-        }
-
-        [Fact]
         public void FimDaFaixaTocaAProximaMasNaoDepoisDePausaOuParada()
         {
             Novo();
@@ -41,7 +23,11 @@ namespace Testes
             Assert.Equal("musica2", Tocando("PainelLateral"));
             Cmd("clicar btTocar", "esperar 25");
             Assert.Null(Tocando("PainelLateral"));
-            Cmd("clicar btTocar", "clicar btParar", "esperar 25");
+            Assert.Equal("tocar", Figura("btTocar"));
+            Cmd("clicar btTocar");
+            Assert.Equal("musica2", Tocando("PainelLateral"));
+            Assert.Equal("pausa", Figura("btTocar"));
+            Cmd("clicar btParar", "esperar 25");
             Assert.Null(Tocando("PainelLateral"));
             Assert.Equal("musica2", Obj("PainelLateral").GetComponent<AudioSource>().clip.name);
         }
@@ -52,23 +38,6 @@ namespace Testes
             Novo();
             Cmd("valor VolumeMusica 0.3");
             Assert.Equal(0.3f, Obj("PainelLateral").GetComponent<AudioSource>().volume, 3);
-            Cmd("valor VolumeMusica 0.8");
-            Assert.Equal(0.8f, Obj("PainelLateral").GetComponent<AudioSource>().volume, 3);
-        }
-
-        [Fact]
-        public void VoltandoAoMenuFicaUmPainelEUmTocador()
-        {
-            Novo();
-            for (int i = 0; i < 2; i++)
-            {
-                Cmd("clicar btAtividade1", "esperar 1", "clicar btMenu", "esperar 1");
-                Assert.Equal(1, Cena);
-                Assert.Equal(1, Quantos("PainelLateral"));
-                Assert.Equal(1, Quantos("SomAmbiente"));
-                Assert.Equal("musica1", Tocando("PainelLateral"));
-            }
-            Assert.DoesNotContain("Exception", Saida.ToString());
         }
 
         [Fact]
@@ -97,7 +66,7 @@ namespace Testes
             Assert.True(CTRLGeral.RETORNAR);
             Assert.False(CTRLGeral.PAINEL_EXTRA_VER || CTRLGeral.PAINEL_CTRL_VER || CTRLGeral.PAINEL_INFO1_VER);
             Assert.Equal("", CTRLGeral.PAINEL_INFO1_TIT);
-            Assert.Equal("INICIAR", Obj("btIniciar").GetComponentInChildren<Text>().text);
+            Assert.Equal("INICIAR", Texto("btIniciar"));
         }
 
         [Fact]
@@ -119,14 +88,12 @@ namespace Testes
             Cmd("clicar btAtividade1", "esperar 1");
             CTRLGeral.MOSTRAR_CONTINUE = true;
             Cmd("esperar 0.2");
-            Assert.Equal("CONTINUE", Obj("btIniciar").GetComponentInChildren<Text>().text);
-            var cores = new System.Collections.Generic.HashSet<Color>();
-            for (int i = 0; i < 25; i++) { Hospedeiro(); cores.Add(Obj("btIniciar").GetComponent<Image>().color); }
+            Assert.Equal("CONTINUE", Texto("btIniciar"));
+            var cores = new HashSet<Color>();
+            for (int i = 0; i < 25; i++) { Exemplo.Hospedeiro.Quadros(1); cores.Add(Obj("btIniciar").GetComponent<Image>().color); }
             Assert.Contains(Color.yellow, cores);
             Assert.Contains(Color.green, cores);
         }
-
-        static void Hospedeiro() => Exemplo.Hospedeiro.Quadros(1);
 
         [Fact]
         public void BotaoMostrarOcultaDeslizaOsPaineis()

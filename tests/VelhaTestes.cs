@@ -1,9 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
-using Xunit;
-using static Testes.Jogo;
-using static Testes.Ver;
 
 namespace Testes
 {
@@ -26,7 +21,7 @@ namespace Testes
                 int livre = Jogo().Marcar.IndexOf(0);
                 Cmd("clicar PCS (" + livre + ")");
                 Assert.StartsWith("US", Figura("PCS (" + livre + ")"));
-                Assert.True(Obj("PCS (0)") == null || Obj("PCS (0)").GetComponent<UnityEngine.UI.Button>().interactable == false);
+                Assert.True(Obj("PCS (0)") == null || Obj("PCS (0)").GetComponent<Button>().interactable == false);
                 Cmd("esperar 0.6");
             }
             Assert.NotNull(Obj("Vitoria"));
@@ -89,7 +84,7 @@ namespace Testes
             Assert.Equal("voceVenceu", Figura("Imagem"));
             Cmd("esperar 2.1");
             Assert.Null(Obj("Vitoria"));
-            Assert.All(Enumerable.Range(0, 9), i => Assert.Equal(UnityEngine.Quaternion.identity, Obj("PCS (" + i + ")").transform.rotation));
+            Assert.All(Enumerable.Range(0, 9), i => Assert.Equal(Quaternion.identity, Obj("PCS (" + i + ")").transform.rotation));
         }
 
         [Fact]
@@ -104,15 +99,13 @@ namespace Testes
         }
 
         [Fact]
-        public void IniciarEMenu()
+        public void IniciarRecomecaOTabuleiro()
         {
             Entrar();
             Cmd("clicar PCS (4)", "esperar 0.6");
             CTRLGeral.ATIVIDADE = 8;
             Cmd("esperar 0.1");
             Assert.All(Jogo().Marcar, m => Assert.Equal(0, m));
-            Cmd("clicar btMenu", "esperar 0.5");
-            Assert.Equal(1, Cena);
         }
     }
 }

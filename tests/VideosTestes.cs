@@ -1,18 +1,15 @@
-using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using UnityEngine.Video;
-using Xunit;
-using static Testes.Jogo;
-using static Testes.Ver;
 
 namespace Testes
 {
     public class VideosTestes : IDisposable
     {
         readonly string raiz = Directory.CreateTempSubdirectory("jogos").FullName;
+        readonly HttpListener ouvinte = new HttpListener();
         string Salvos => Path.Combine(raiz, "dados", "Videos");
 
         public VideosTestes()
@@ -26,6 +23,7 @@ namespace Testes
         {
             Environment.SetEnvironmentVariable("JOGOS_DADOS", null);
             Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", null);
+            if (ouvinte.IsListening) ouvinte.Stop();
             Directory.Delete(raiz, true);
         }
 
@@ -40,7 +38,6 @@ namespace Testes
 
         static void Entrar() => Cmd("clicar btAtividade9", "esperar 0.2");
         static CTRLVideos Tela() => Obj("TelaCTRLS").GetComponent<CTRLVideos>();
-        static string Iniciar() => Obj("btIniciar").GetComponentInChildren<UnityEngine.UI.Text>().text;
         static VideoPlayer Player() => Obj("Main Camera").GetComponent<VideoPlayer>();
 
         void GuardarVideos(string pasta)
@@ -59,7 +56,7 @@ namespace Testes
             Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", servidor.Endereco);
             Novo();
             Entrar();
-            Assert.Equal("DOWNLOAD", Iniciar());
+            Assert.Equal("DOWNLOAD", Texto("btIniciar"));
             Cmd("clicar btIniciar");
             Assert.NotNull(Obj("PainelAlerta"));
             Assert.Equal("VÍDEOS NO DISPOSITIVO: 0 DE 2", Texto("VideosNoDispositivo"));
@@ -80,9 +77,8 @@ namespace Testes
 
         /// <summary>A server that answers the connection check at once and never sends a video: it
         /// keeps the video links waiting, or answers them with an error page.</summary>
-        static HttpListener SemVideos(bool paginaDeErro = false)
+        void SemVideos(bool paginaDeErro = false)
         {
-            var ouvinte = new HttpListener();
             int porta = PortaLivre();
             ouvinte.Prefixes.Add($"http://127.0.0.1:{porta}/");
             ouvinte.Start();
@@ -96,7 +92,6 @@ namespace Testes
                 }
             });
             Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", $"http://127.0.0.1:{porta}");
-            return ouvinte;
         }
 
         /// <summary>A fresh start that agrees to download, with the first video on its way.</summary>
@@ -110,45 +105,33 @@ namespace Testes
         [Fact]
         public void CancelarParaODownloadEOOfereceDeNovo()
         {
-            var ouvinte = SemVideos();
-            try
-            {
-                Baixando();
-                Assert.NotNull(Obj("btCancelar"));
-                Cmd("clicar btCancelar", "esperar 0.1");
-                Assert.False(CTRLGeral.BAIXANDO);
-                Assert.Equal("DOWNLOAD", Iniciar());
-                Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
-            }
-            finally { ouvinte.Stop(); }
+            SemVideos();
+            Baixando();
+            Assert.NotNull(Obj("btCancelar"));
+            Cmd("clicar btCancelar", "esperar 0.1");
+            Assert.False(CTRLGeral.BAIXANDO);
+            Assert.Equal("DOWNLOAD", Texto("btIniciar"));
+            Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
         }
 
         [Fact]
         public void PaginaDeErroNaoESalvaEOutroDownloadPodeComecar()
         {
-            var ouvinte = SemVideos(paginaDeErro: true);
-            try
-            {
-                Baixando();
-                Cmd("esperar 0.5");
-                Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
-                Assert.False(CTRLGeral.BAIXANDO);
-            }
-            finally { ouvinte.Stop(); }
+            SemVideos(paginaDeErro: true);
+            Baixando();
+            Cmd("esperar 0.5");
+            Assert.False(File.Exists(Path.Combine(Salvos, "video_1.mp4")));
+            Assert.False(CTRLGeral.BAIXANDO);
         }
 
         [Fact]
         public void MenuDuranteODownloadENovaVisitaBaixaDeNovo()
         {
-            var ouvinte = SemVideos();
-            try
-            {
-                Baixando();
-                Assert.True(CTRLGeral.BAIXANDO);
-                Cmd("clicar btMenu", "esperar 1");
-                Assert.Equal(1, Cena);
-            }
-            finally { ouvinte.Stop(); }
+            SemVideos();
+            Baixando();
+            Assert.True(CTRLGeral.BAIXANDO);
+            Cmd("clicar btMenu", "esperar 1");
+            Assert.Equal(1, Cena);
             GuardarVideos(Path.Combine(raiz, "servidor"));
             using var servidor = new ServidorVideos(Path.Combine(raiz, "servidor"), PortaLivre());
             Environment.SetEnvironmentVariable("JOGOS_SERVIDOR", servidor.Endereco);
@@ -209,18 +192,6 @@ namespace Testes
         }
 
         [Fact]
-        public void PausaETocaEOFimDoClipeSegueComUmTocador()
-        {
-            GuardarVideos(Salvos);
-            Novo();
-            Entrar();
-            Cmd("esperar 2.1", "clicar btTocar", "clicar btTocar", "esperar 12.5");
-            Assert.Single(Obj("Main Camera").GetComponents<VideoPlayer>());
-            Assert.EndsWith("video_2.mp4", Player().url);
-            Assert.NotNull(Obj("TelaCTRLS").GetComponent<UnityEngine.AudioSource>());
-        }
-
-        [Fact]
         public void SoOSegundoVideoNoDispositivoEOQueToca()
         {
             Directory.CreateDirectory(Salvos);
@@ -248,17 +219,7 @@ namespace Testes
         }
 
         [Fact]
-        public void SemVideosOMenuVoltaATocarAMusica()
-        {
-            Novo();
-            Entrar();
-            Cmd("clicar btMenu", "esperar 1");
-            Assert.Equal(1, Cena);
-            Assert.Equal("musica1", Tocando("PainelLateral"));
-        }
-
-        [Fact]
-        public void ProximoEAnteriorDaoAVoltaEOFimDoClipeSegue()
+        public void PausaTocaProximoEAnteriorDaoAVoltaEOFimDoClipeSegue()
         {
             GuardarVideos(Salvos);
             Novo();
@@ -267,15 +228,19 @@ namespace Testes
             Assert.EndsWith("video_1.mp4", Player().url);
             Cmd("clicar btTocar", "esperar 0.1");
             Assert.False(Player().isPlaying);
-            Cmd("clicar btProxima", "esperar 1.2");
+            Cmd("clicar btTocar", "esperar 12.5");
+            Assert.Single(Obj("Main Camera").GetComponents<VideoPlayer>());
             Assert.EndsWith("video_2.mp4", Player().url);
+            Assert.NotNull(Obj("TelaCTRLS").GetComponent<AudioSource>());
             Cmd("clicar btProxima", "esperar 1.2");
             Assert.EndsWith("video_1.mp4", Player().url);
-            Cmd("clicar btAnterior", "esperar 1.2");
+            Cmd("clicar btProxima", "esperar 1.2");
             Assert.EndsWith("video_2.mp4", Player().url);
+            Cmd("clicar btAnterior", "esperar 1.2");
+            Assert.EndsWith("video_1.mp4", Player().url);
             Assert.True(Player().isPlaying);
             Cmd("esperar 12.5");
-            Assert.EndsWith("video_1.mp4", Player().url);
+            Assert.EndsWith("video_2.mp4", Player().url);
             Assert.True(Player().isPlaying);
             Cmd("clicar btMenu", "esperar 1");
             Assert.Equal("musica1", Tocando("PainelLateral"));
