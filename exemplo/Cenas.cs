@@ -6,10 +6,8 @@ using UnityEngine.UI;
 
 namespace Exemplo
 {
-    /// <summary>
-    /// One builder per scene: the objects, components and inspector values that its scripts look up,
-    /// with named placeholder sprites and clips (nothing is drawn or heard).
-    /// </summary>
+    /// <summary>One builder per scene: the objects, components and inspector values that its scripts look
+    /// up, with named placeholder sprites and clips.</summary>
     public static partial class Cenas
     {
         static Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
@@ -23,7 +21,7 @@ namespace Exemplo
             RegistrarJogos();
         }
 
-        // ---------- helpers ----------
+        // helpers
 
         static GameObject UI(string nome, GameObject pai, float x = 0, float y = 0, float w = 100, float h = 100)
         {
@@ -95,7 +93,7 @@ namespace Exemplo
 
         static void SistemaDeEventos() => new GameObject("EventSystem", typeof(EventSystem));
 
-        // ---------- scene 1: the menu and the side panel ----------
+        // scene 1: the menu and the side panel
 
         static void Menu()
         {
@@ -182,8 +180,8 @@ namespace Exemplo
             itemEfx.AddComponent<volumeEFX>().audioEFX = audioEfx;
         }
 
-        /// <summary>Scenes 4 and 11: their own content is not part of this code, only the side panel's
-        /// layout for them; the builder says which scene arrived, as that content would.</summary>
+        /// <summary>Scenes 4 and 11: only the side panel's layout for them; the builder says which scene
+        /// arrived, as their own content would.</summary>
         static void SoPainel(int indice)
         {
             SistemaDeEventos();

@@ -22,6 +22,12 @@ namespace Exemplo
         static void Campo(object alvo, string nome, object valor) =>
             alvo.GetType().GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(alvo, valor);
 
+        static GameObject Tela()
+        {
+            SistemaDeEventos();
+            return UI("Tela", null, 0, 0, 1280, 720);
+        }
+
         /// <summary>An overlay that shows a picture in its child 0.</summary>
         static GameObject Painel(string nome, GameObject pai, string sprite)
         {
@@ -30,11 +36,10 @@ namespace Exemplo
             return g;
         }
 
-        // ---------- scene 2: MEMÓRIA ----------
+        // scene 2: MEMÓRIA
         static void Memoria()
         {
-            SistemaDeEventos();
-            GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
+            GameObject tela = Tela();
             var jogo = tela.AddComponent<DistribuirCartas>();
             jogo.Vitoria = Painel("Vitoria", tela, "vitoria");
             jogo.txtInfo = new[] { Spr("memorize"), Spr("encontre") };
@@ -56,11 +61,10 @@ namespace Exemplo
             Campo(jogo, "Cartas", carta);
         }
 
-        // ---------- scene 3: MEMORIZE ----------
+        // scene 3: MEMORIZE
         static void Memorize()
         {
-            SistemaDeEventos();
-            GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
+            GameObject tela = Tela();
             var jogo = tela.AddComponent<MemorizeCores>();
             jogo.Alerta = Img("Alerta", tela, null, 0, 320, 500, 60).gameObject;
             jogo.Vitoria = Painel("Vitoria", tela, "parabens");
@@ -69,17 +73,14 @@ namespace Exemplo
             jogo.infos = Sprs("mensagem", 10);
             jogo.btAudios = Sons("nota", 8);
             for (int i = 0; i < 8; i++)
-            {
                 jogo.btCores[i] = Img("Cor" + i, tela, "bola", -300 + 200 * (i % 4), 100 - 200 * (i / 4), 210, 210);
-            }
             jogo.btErro = Img("Erro", tela, "erro", 0, -300).gameObject;
         }
 
-        // ---------- scene 5: MOVIMENTO ----------
+        // scene 5: MOVIMENTO
         static void Movimento()
         {
-            SistemaDeEventos();
-            GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
+            GameObject tela = Tela();
             GameObject pecas = UI("Pecas", tela, 100, 0, 660, 660);
             Txt("Numero", Img("Inteira", pecas, null, 0, 0, 660, 660).gameObject, "");
             for (int a = 1; a < 10; a++)
@@ -99,7 +100,7 @@ namespace Exemplo
             jogo.audioEfxErro = Som("erro");
         }
 
-        // ---------- scene 6: CATA TUDO ----------
+        // scene 6: CATA TUDO
         static readonly string[] bolas = { "RS", "VM", "RX", "AZ", "OL", "VD", "AM", "LR", "DM", "RB", "ES", "TP", "LH", "HV", "BB", "CR" };
 
         static void CataTudo()
@@ -114,11 +115,7 @@ namespace Exemplo
             for (int i = 0; i < 16; i++)
             {
                 string nome = bolas[i];
-                jogo.tile[i] = Prefab(() =>
-                {
-                    var b = new GameObject(nome, typeof(Renderer), typeof(BoxCollider2D), typeof(Animator), typeof(VelAnimator));
-                    return b;
-                });
+                jogo.tile[i] = Prefab(() => new GameObject(nome, typeof(Renderer), typeof(BoxCollider2D), typeof(Animator), typeof(VelAnimator)));
             }
             jogo.AudiosBeep = Sons("beep", 8);
             jogo.AudiosTrip = Sons("trip", 7);
@@ -133,11 +130,10 @@ namespace Exemplo
             menus.Aplausos = Som("aplausos", 3);
         }
 
-        // ---------- scene 7: SOMBRAS ----------
+        // scene 7: SOMBRAS
         static void Sombras()
         {
-            SistemaDeEventos();
-            GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
+            GameObject tela = Tela();
             GameObject painel = UI("Painel", tela, 100, 0, 1000, 700);
             for (int i = 0; i < 20; i++)
             {
@@ -155,11 +151,10 @@ namespace Exemplo
             jogo.audioEfxErro = Som("erro");
         }
 
-        // ---------- scene 8: JOGO DA VELHA ----------
+        // scene 8: JOGO DA VELHA
         static void Velha()
         {
-            SistemaDeEventos();
-            GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
+            GameObject tela = Tela();
             Image tabuleiro = Img("TelaJogo", tela, "tabuleiro", 100, 0, 660, 660);
             for (int i = 0; i < 9; i++)
             {
@@ -182,11 +177,10 @@ namespace Exemplo
             jogo.US = Sprs("US", 9);
         }
 
-        // ---------- scene 9: OLHO VIVO ----------
+        // scene 9: OLHO VIVO
         static void OlhoVivo()
         {
-            SistemaDeEventos();
-            GameObject tela = UI("Tela", null, 0, 0, 1280, 720);
+            GameObject tela = Tela();
             var jogo = tela.AddComponent<global::OlhoVivo>();
             jogo.AudioToque = Som("toque");
             jogo.AudioErro = Som("erro");
@@ -208,7 +202,7 @@ namespace Exemplo
             jogo.Derrota = Painel("Derrota", tela, "derrota");
         }
 
-        // ---------- scene 10: VÍDEOS ----------
+        // scene 10: VÍDEOS
         static void Videos()
         {
             SistemaDeEventos();

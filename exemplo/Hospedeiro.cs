@@ -58,7 +58,7 @@ namespace Exemplo
                     case "arrastar":
                         if (Alvo(1) is GameObject a && Alvo(2) is GameObject b)
                         {
-                            Motor.Arrastar(a, Ancora(b) - Ancora(a));
+                            Motor.Arrastar(a, Motor.Ancora(b) - Motor.Ancora(a));
                             Quadros(1);
                         }
                         break;
@@ -87,8 +87,6 @@ namespace Exemplo
             }
         }
 
-        static Vector2 Ancora(GameObject g) => g.transform is RectTransform r ? r.anchoredPosition : (Vector2)g.transform.position;
-
         static void Clique(Vector3 de, Vector3 ate)
         {
             Motor.Mouse(de, true, false);
@@ -115,7 +113,7 @@ namespace Exemplo
                     if (im.sprite != null) s.Append(" sprite=").Append(im.sprite.name);
                     if (im.color != Color.white) s.Append(" cor=").Append(string.Join(",", new[] { im.color.r, im.color.g, im.color.b, im.color.a }.Select(N)));
                 }
-                Vector2 p = Ancora(g);
+                Vector2 p = Motor.Ancora(g);
                 s.Append(" pos=").Append(N(p.x)).Append(',').Append(N(p.y));
                 if (g.GetComponent<Slider>() is Slider sl) s.Append(" valor=").Append(N(sl.value));
                 if (g.GetComponent<Button>() is Button b && (!b.enabled || !b.interactable)) s.Append(" desligado");

@@ -19,7 +19,6 @@ public class SomAmbiente : MonoBehaviour {
     }
     private void Update() {
         som.volume = CTRLGeral.VOLUME_MD;
-        // Restarts the chosen track from its beginning.
         if(ReiniciarSomMusicas) {
             ReiniciarSomMusicas = false;
             som.Stop();

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static Dictionary<int, Action> Cenas = new Dictionary<int, Action>();
         /// <summary>While set, new GameObjects are prefabs: outside the scene, cloned by Instantiate.</summary>
         public static bool criandoPrefab;
-        /// <summary>Set by Application.Quit.</summary>
         public static bool encerrado;
 
         internal static List<GameObject> raizes = new List<GameObject>();
@@ -32,7 +31,6 @@ namespace UnityEngine
         static (int indice, AsyncOperation op)? cenaPendente;
         static Dictionary<(Type, string), MethodInfo> metodos = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Forgets every object, scene and clock, for a fresh start.</summary>
         public static void Limpar()
         {
             raizes.Clear(); todos.Clear(); rotinas.Clear(); invocacoes.Clear(); pendentes.Clear(); aDestruir.Clear();
@@ -97,7 +95,6 @@ namespace UnityEngine
             Input.FimDoQuadro();
         }
 
-        /// <summary>Start of each live script in the list that has not had it yet.</summary>
         static void Partir(List<Component> lista)
         {
             foreach (Component c in lista)
@@ -214,8 +211,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Instantiate: a copy of the object and its children with their own components, whose
-        /// references into the original point at the copy, and whose arrays, lists and events are their own.</summary>
+        /// <summary>Instantiate: the object and its children with copies of their components, arrays, lists and
+        /// events; references into the original point at the copy.</summary>
         internal static GameObject Clonar(GameObject original, Action<GameObject> antes)
         {
             var mapa = new Dictionary<Object, Object>();
@@ -279,17 +276,11 @@ namespace UnityEngine
                 }
         }
 
-        // ---------- the host's pointer ----------
-
-        /// <summary>A touch on the object: pointer enter, down, up, click and exit, each to it or to the nearest
-        /// parent that handles it; that object becomes the selected one. Pending Starts run first, as
-        /// before Unity's EventSystem hands out input. False when nothing can reach the object.</summary>
+        /// <summary>A touch after the pending Starts: enter, down, up, click and exit, each to the object or its
+        /// nearest parent that handles it, which becomes the selected one. False when it can't be reached.</summary>
         public static bool Clicar(GameObject alvo)
         {
-            Partir(todos.ToList());
-            if (!Alcancavel(alvo)) return false;
-            var dados = Dados(alvo);
-            Enviar<IPointerEnterHandler>(alvo, h => h.OnPointerEnter(dados));
+            if (!(Tocar(alvo) is PointerEventData dados)) return false;
             GameObject baixo = Enviar<IPointerDownHandler>(alvo, h => h.OnPointerDown(dados));
             GameObject clique = Manipulador<IPointerClickHandler>(alvo);
             if (EventSystem.current) EventSystem.current.SetSelectedGameObject(baixo ?? clique);
@@ -299,14 +290,10 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Drags the object by delta (in anchoredPosition units) in a few steps and drops it, a touch
-        /// from enter to exit, after the pending Starts.</summary>
+        /// <summary>A touch that drags the object by delta, in anchoredPosition units, and drops it.</summary>
         public static bool Arrastar(GameObject alvo, Vector2 delta, int passos = 5)
         {
-            Partir(todos.ToList());
-            if (!Alcancavel(alvo)) return false;
-            var dados = Dados(alvo);
-            Enviar<IPointerEnterHandler>(alvo, h => h.OnPointerEnter(dados));
+            if (!(Tocar(alvo) is PointerEventData dados)) return false;
             Enviar<IPointerDownHandler>(alvo, h => h.OnPointerDown(dados));
             Enviar<IBeginDragHandler>(alvo, h => h.OnBeginDrag(dados));
             for (int i = 0; i < passos; i++)
@@ -321,14 +308,21 @@ namespace UnityEngine
             return true;
         }
 
-        static bool Alcancavel(GameObject alvo) =>
-            alvo && alvo.activeInHierarchy && alvo.GetComponents<UI.Graphic>().All(g => g.raycastTarget || !g.enabled);
-
-        static PointerEventData Dados(GameObject alvo) => new PointerEventData
+        /// <summary>The pending Starts, then pointer enter; null when nothing can reach the object.</summary>
+        static PointerEventData Tocar(GameObject alvo)
         {
-            position = alvo.transform is RectTransform rt ? rt.anchoredPosition : (Vector2)alvo.transform.position,
-            pointerCurrentRaycast = new RaycastResult { gameObject = alvo }
-        };
+            Partir(todos.ToList());
+            if (!alvo || !alvo.activeInHierarchy || alvo.GetComponents<UI.Graphic>().Any(g => !g.raycastTarget && g.enabled)) return null;
+            var dados = new PointerEventData
+            {
+                position = Ancora(alvo),
+                pointerCurrentRaycast = new RaycastResult { gameObject = alvo }
+            };
+            Enviar<IPointerEnterHandler>(alvo, h => h.OnPointerEnter(dados));
+            return dados;
+        }
+
+        public static Vector2 Ancora(GameObject g) => g.transform is RectTransform r ? r.anchoredPosition : (Vector2)g.transform.position;
 
         static GameObject Manipulador<T>(GameObject alvo)
         {
@@ -350,7 +344,6 @@ namespace UnityEngine
             return quem;
         }
 
-        /// <summary>The mouse for the next frame: where it is, and whether its button goes down or up.</summary>
         public static void Mouse(Vector3 posicao, bool desce, bool sobe) => Input.Mouse(posicao, desce, sobe);
     }
 
@@ -363,7 +356,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        /// <summary>The folder named by JOGOS_DADOS, else ~/.jogos.</summary>
         public static string persistentDataPath =>
             Environment.GetEnvironmentVariable("JOGOS_DADOS") is string d && d != "" ? d
                 : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jogos");
@@ -380,7 +372,7 @@ namespace UnityEngine
         public static void Log(object mensagem) => Console.WriteLine(mensagem);
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved }
     public struct Touch
     {
         public TouchPhase phase;

@@ -26,7 +26,6 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
-        /// <summary>Copy made by Instantiate; assets (sprites, clips) copy their name.</summary>
         internal virtual Object Copiar() { var c = (Object)MemberwiseClone(); c.name = name + "(Clone)"; return c; }
 
         internal object CopiaRasa() => MemberwiseClone();
@@ -148,7 +147,6 @@ namespace UnityEngine
             get => pai == null ? localPosition : pai.position + localPosition;
             set => localPosition = pai == null ? value : value - pai.position;
         }
-        public int childCount => filhos.Count;
         public Transform GetChild(int i) => filhos[i];
         public IEnumerator GetEnumerator() => filhos.ToList().GetEnumerator();
         public void Rotate(float x, float y, float z) { rotation = new Quaternion(rotation.x + x, rotation.y + y, rotation.z + z, rotation.w); }

@@ -1,8 +1,6 @@
 // Stand-in for Unity's UnityWebRequest (UnityEngine.Networking): not Unity; real HTTP through HttpClient.
-// The setting JOGOS_SERVIDOR (e.g. http://127.0.0.1:8765) replaces every request's scheme, host and port,
-// so the requests reach this machine; unset, they go out as written. Frames run faster than the wall clock,
-// so a request that is not done yet is given up to a second of real time each time isDone is read; as in
-// Unity, it is never done in the frame that sent it.
+// JOGOS_SERVIDOR (e.g. http://127.0.0.1:8765) replaces every request's scheme, host and port. A request is
+// never done in the frame that sent it; after that, each read of isDone waits up to a second of real time.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -84,7 +82,6 @@ namespace UnityEngine.Networking
             terminou = true;
         }
 
-        /// <summary>Ends a request that is still running; nothing else is held.</summary>
         public void Dispose() => Abort();
     }
 }

@@ -13,35 +13,25 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal abstract UnityEventBase Copiar();
+        internal List<Delegate> ouvintes = new List<Delegate>();
+        internal UnityEventBase Copiar()
+        {
+            var c = (UnityEventBase)MemberwiseClone();
+            c.ouvintes = ouvintes.ToList();
+            return c;
+        }
     }
 
     public class UnityEvent : UnityEventBase
     {
-        List<UnityAction> ouvintes = new List<UnityAction>();
         public void AddListener(UnityAction a) => ouvintes.Add(a);
-        public void RemoveListener(UnityAction a) => ouvintes.Remove(a);
         public void Invoke() { foreach (UnityAction a in ouvintes.ToList()) a(); }
-        internal override UnityEventBase Copiar()
-        {
-            var c = (UnityEvent)MemberwiseClone();
-            c.ouvintes = ouvintes.ToList();
-            return c;
-        }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        List<UnityAction<T0>> ouvintes = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => ouvintes.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => ouvintes.Remove(a);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in ouvintes.ToList()) a(arg0); }
-        internal override UnityEventBase Copiar()
-        {
-            var c = (UnityEvent<T0>)MemberwiseClone();
-            c.ouvintes = ouvintes.ToList();
-            return c;
-        }
     }
 }
 
@@ -71,22 +61,18 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerCurrentRaycast;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5,
-        Drop = 6, Scroll = 7, UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13,
-        EndDrag = 14, Submit = 15, Cancel = 16 }
+    public enum EventTriggerType { PointerClick = 4 }
 
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IPointerEnterHandler,
-        IPointerExitHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
         public class Entry
@@ -96,18 +82,10 @@ namespace UnityEngine.EventSystems
         }
         public List<Entry> triggers = new List<Entry>();
 
-        void Executar(EventTriggerType id, BaseEventData dados)
+        public virtual void OnPointerClick(PointerEventData eventData)
         {
-            foreach (Entry e in triggers.ToList()) if (e.eventID == id) e.callback.Invoke(dados);
+            foreach (Entry e in triggers.ToList()) if (e.eventID == EventTriggerType.PointerClick) e.callback.Invoke(eventData);
         }
-        public virtual void OnPointerDown(PointerEventData eventData) => Executar(EventTriggerType.PointerDown, eventData);
-        public virtual void OnPointerUp(PointerEventData eventData) => Executar(EventTriggerType.PointerUp, eventData);
-        public virtual void OnPointerClick(PointerEventData eventData) => Executar(EventTriggerType.PointerClick, eventData);
-        public virtual void OnPointerEnter(PointerEventData eventData) => Executar(EventTriggerType.PointerEnter, eventData);
-        public virtual void OnPointerExit(PointerEventData eventData) => Executar(EventTriggerType.PointerExit, eventData);
-        public virtual void OnBeginDrag(PointerEventData eventData) => Executar(EventTriggerType.BeginDrag, eventData);
-        public virtual void OnDrag(PointerEventData eventData) => Executar(EventTriggerType.Drag, eventData);
-        public virtual void OnEndDrag(PointerEventData eventData) => Executar(EventTriggerType.EndDrag, eventData);
     }
 }
 

@@ -3,8 +3,8 @@
 // and raises loopPointReached.
 namespace UnityEngine.Video
 {
-    public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
+    public enum VideoAudioOutputMode { AudioSource }
+    public enum VideoRenderMode { CameraNearPlane }
 
     public class VideoClip : Object { }
 

@@ -22,10 +22,8 @@ public class iTween : MonoBehaviour
     public static void MoveTo(GameObject alvo, Vector3 posicao, float tempo) => Iniciar(alvo, posicao, tempo, false);
     public static void MoveTo(GameObject alvo, Hashtable args)
     {
-        Vector3 p = args.ContainsKey("position") ? (Vector3)args["position"] : alvo.transform.position;
-        if (args.ContainsKey("x")) p.x = Numero(args["x"]);
+        Vector3 p = alvo.transform.position;
         if (args.ContainsKey("y")) p.y = Numero(args["y"]);
-        if (args.ContainsKey("z")) p.z = Numero(args["z"]);
         Iniciar(alvo, p, args.ContainsKey("time") ? Numero(args["time"]) : 1, false);
     }
     public static void ScaleTo(GameObject alvo, Vector3 escala, float tempo) => Iniciar(alvo, escala, tempo, true);
